@@ -1,0 +1,1142 @@
+using System;
+using System.Diagnostics;
+using System.Runtime.CompilerServices;
+using System.Runtime.ConstrainedExecution;
+using System.Runtime.InteropServices;
+using System.Security;
+using System.Threading;
+using CrtImplementationDetails;
+
+internal unsafe partial class Module1
+{
+    /// <summary>
+    /// Placement form: no memory is allocated, and the object is built at _Where.
+    /// </summary>
+    internal static void* @new(ulong __unnamed000, void* _Where, f.__clr_placement_new_t __unnamed002)
+    {
+        return _Where;
+    }
+
+    internal static sbyte* cast_to_char8_t(sbyte* ansi)
+    {
+        return ansi;
+    }
+
+    internal static void* @new(ulong _Size, void* _Where)
+    {
+        return _Where;
+    }
+
+    internal static void DestroyExceptionPtr(std.exception_ptr* @this)
+    {
+        Module1.__ExceptionPtrDestroy((void*)@this);
+    }
+
+    internal static void* AllocateBytes(ulong _Bytes)
+    {
+        return @new(_Bytes);
+    }
+
+    internal static void ContainerBaseConstruct(std._Container_base0* @this)
+    {
+    }
+
+    internal static void ContainerBaseSwapProxy(std._Container_base0* @this, std._Container_base0* _Right)
+    {
+    }
+
+    internal static void ContainerBaseAllocProxy(std._Container_base0* @this, std._Fake_allocator* __unnamed000)
+    {
+    }
+
+    /// <summary>
+    /// Copies only the first pointer-sized field, which is all this iterator base holds.
+    /// </summary>
+    internal static std._Iterator_base12* IteratorBaseAssign(std._Iterator_base12* @this, std._Iterator_base12* _Right)
+    {
+        *(nint*)@this = *(nint*)_Right;
+        return @this;
+    }
+
+    internal static std._Fake_proxy_ptr_impl* FakeProxyConstruct(std._Fake_proxy_ptr_impl* @this, std._Fake_allocator* __unnamed000,
+        std._Container_base0* _Proxy)
+    {
+        return @this;
+    }
+
+    internal static void FakeProxyRelease(std._Fake_proxy_ptr_impl* @this)
+    {
+    }
+
+    [SpecialName]
+    internal static std.ee* EeAssign(std.ee* @this, std.ee* __unnamed000)
+    {
+        return @this;
+    }
+
+    internal static std.filesystem.path* PathCopy(std.filesystem.path* @this, std.filesystem.path* __unnamed000)
+    {
+        blg((std.eg*)@this, (std.eg*)__unnamed000);
+        return @this;
+    }
+
+    [SpecialName]
+    internal static std.filesystem.path* PathAssign(std.filesystem.path* @this, std.filesystem.path* _Source)
+    {
+        apa((std.eg*)@this, (std.eg*)_Source);
+        return @this;
+    }
+
+    internal static void BaseInterfaceConstructWithInfo(weldavik.plugin.BaseInterface* @this, weldavik.application.InformationInterface* _info)
+    {
+    }
+
+    internal static void BaseInterfaceConstruct(weldavik.plugin.BaseInterface* @this)
+    {
+    }
+
+    internal static void LoggerPointerDestruct(std.fe* @this)
+    {
+        aqg((std.gj*)@this);
+    }
+
+    /// <summary>
+    /// new string takes an int length, so counts above int.MaxValue are rejected rather than
+    /// silently truncated.
+    /// </summary>
+    internal static string StringFromWideChars(char* _src, ulong _count)
+    {
+        return _count > 0x7fff_ffff ? throw new ArgumentOutOfRangeException("Size of string exceeds INT_MAX.") :
+            new string(_src, 0, (int)_count);
+    }
+
+    /// <summary>
+    /// Wraps a new managed archiver in a normal GCHandle so the native object can keep it alive;
+    /// the handle must be freed later or the module leaks.
+    /// </summary>
+    internal static weldavik.bridge.archiver.details.ArchiverModuleWrapper* ArchiverModuleWrapperConstruct(
+        weldavik.bridge.archiver.details.ArchiverModuleWrapper* @this)
+    {
+        // A normal handle roots the module without pinning it, so the GC can still move it.
+        nint gcHandle = (nint)GCHandle.Alloc(new weldavik.module.archiver.ArchiverModule());
+        *(void**)@this = gcHandle.ToPointer();
+        return @this;
+    }
+
+    internal static weldavik.module.archiver.ArchiverModuleInterface ArchiverModuleWrapperGetModule(
+        weldavik.bridge.archiver.details.ArchiverModuleWrapper* @this)
+    {
+        // Works because the wrapper's only field is the handle slot, laid out the same as gi.
+        return GcRootGet((gi*)@this);
+    }
+
+    internal static ulong weldavikGetNumPluginInterfaces()
+    {
+        // The bridge exposes exactly one plug-in interface, the archiver.
+        return 1;
+    }
+
+    internal static void PluginHelperDestruct(weldavik.plugin.fj* @this)
+    {
+    }
+
+    internal static void ArchiverPluginInterfaceDestruct(weldavik.bridge.ArchiverPluginInterface* @this)
+    {
+    }
+
+    internal static void PluginInterfaceDestruct(weldavik.plugin.PluginInterface* @this)
+    {
+    }
+
+    internal static void BaseInterfaceDestruct(weldavik.plugin.BaseInterface* @this)
+    {
+    }
+
+    internal static std.fe* MoveLoggerPointer(std.fe* _Arg)
+    {
+        return _Arg;
+    }
+
+    internal static weldavik.log.LoggerInterface* LoggerPointerGet(std.gg* @this)
+    {
+        return *(weldavik.log.LoggerInterface**)@this;
+    }
+
+    internal static std.gh* WrapperPointerConstruct(std.gh* @this, weldavik.bridge.archiver.details.ArchiverModuleWrapper* _Ptr)
+    {
+        *(weldavik.bridge.archiver.details.ArchiverModuleWrapper**)@this = _Ptr;
+        return @this;
+    }
+
+    [SecuritySafeCritical]
+    internal static weldavik.module.archiver.ArchiverModuleInterface GcRootGet(gi* @this)
+    {
+        // The slot holds the raw GCHandle value; a zero or freed slot makes this cast fail.
+        var gcHandle = (GCHandle)new IntPtr(*(nint*)@this);
+        return (weldavik.module.archiver.ArchiverModuleInterface)gcHandle.Target;
+    }
+
+    [DebuggerStepThrough]
+    [SecurityCritical]
+    internal static void GcRootFree(gi* @this)
+    {
+        // Freeing twice is not allowed, so the slot is zeroed afterwards to mark it empty.
+        var gcHandle = (GCHandle)new IntPtr(*(nint*)@this);
+        gcHandle.Free();
+        *(nint*)@this = 0;
+    }
+
+    internal static gi* GcRootConstruct(gi* @this, weldavik.module.archiver.ArchiverModuleInterface value)
+    {
+        var gcHandle = (nint)GCHandle.Alloc(value);
+        *(void**)@this = gcHandle.ToPointer();
+        return @this;
+    }
+
+    internal static sbyte* CharBufferRelease(msclr.interop.details.fi* @this)
+    {
+        // Hands ownership to the caller; the buffer's destructor then deletes null and does
+        // nothing.
+        var returnValue = *(sbyte**)@this;
+        *(sbyte**)@this = null;
+        return returnValue;
+    }
+
+    internal static sbyte* CharBufferGet(msclr.interop.details.fi* @this)
+    {
+        return *(sbyte**)@this;
+    }
+
+    internal static void CharBufferDestruct(msclr.interop.details.fi* @this)
+    {
+        // Array delete to match NewArray in CharBufferConstruct.
+        DeleteArray(*(sbyte**)@this);
+    }
+
+    internal static msclr.interop.details.fi* CharBufferConstruct(msclr.interop.details.fi* @this, ulong _size)
+    {
+        *(sbyte**)@this = (sbyte*)NewArray(_size);
+        return @this;
+    }
+
+    internal static void LoggerSharedPointerDestruct(std.gg* @this)
+    {
+        aqd((std.jb*)@this);
+    }
+
+    internal static void PointerBaseDestruct(std.gj* @this)
+    {
+        aqg(@this);
+    }
+
+    internal static weldavik.bridge.archiver.details.ArchiverModuleWrapper* WrapperPointerGet(std.gh* @this)
+    {
+        return *(weldavik.bridge.archiver.details.ArchiverModuleWrapper**)@this;
+    }
+
+    /// <summary>
+    /// Deletes through the destructor helper with flag 1, so the wrapper's memory is released as
+    /// well as destroyed.
+    /// </summary>
+    internal static void WrapperPointerDestruct(std.gh* @this)
+    {
+        weldavik.bridge.archiver.details.ArchiverModuleWrapper* ptr =
+            *(weldavik.bridge.archiver.details.ArchiverModuleWrapper**)@this;
+        // An empty pointer, for example after a release, owns nothing and must not be deleted.
+        if (ptr != null)
+        {
+            arj(ptr, 1);
+        }
+    }
+
+    internal static int PluginHelperGetVersion(weldavik.plugin.fj* __unnamed000)
+    {
+        return 1;
+    }
+
+    /// <summary>
+    /// Leaves room for the terminator within the byte limit: (max + 1) * 2 must stay inside the
+    /// 64-bit range.
+    /// </summary>
+    internal static ulong WideStringMaxSize(std.eg* __unnamed000)
+    {
+        return 0x7fff_ffff_ffff_fffe;
+    }
+
+    /// <summary>
+    /// On a tie the left argument is returned.
+    /// </summary>
+    internal static ulong* MaxPointer(ulong* _Left, ulong* _Right)
+    {
+        return *_Left >= *_Right ? _Left : _Right;
+    }
+
+    internal static std.ge* WideAllocatorConstruct(std.ge* @this)
+    {
+        return @this;
+    }
+
+    internal static std.gb* NarrowAllocatorConstruct(std.gb* @this)
+    {
+        return @this;
+    }
+
+    internal static void WidePairDestruct(std.hz* @this)
+    {
+    }
+
+    internal static void NarrowPairDestruct(std.ic* this_)
+    {
+    }
+
+    internal static void WideStringValDestruct(std.ie* @this)
+    {
+    }
+
+    internal static void NarrowStringValDestruct(std.ii* @this)
+    {
+    }
+
+    /// <summary>
+    /// On a tie the left argument is returned here too, so Min and Max both favour the left one on
+    /// equal values.
+    /// </summary>
+    internal static ulong* MinPointer(ulong* _Left, ulong* _Right)
+    {
+        return *_Right >= *_Left ? _Left : _Right;
+    }
+
+    internal static ulong ToSizeType(ulong _Len)
+    {
+        return _Len;
+    }
+
+    internal static std.io* WrapperPairConstruct(std.io* @this, std._Zero_then_variadic_args_t __unnamed0,
+        weldavik.bridge.archiver.details.ArchiverModuleWrapper**
+            _Right)
+    {
+        *(nint*)@this = *(nint*)_Right;
+        return @this;
+    }
+
+    internal static long MaxDifference()
+    {
+        return 0x7FFF_FFFF_FFFF_FFFF;
+    }
+
+    internal static std.ie* AddressOfWideStringVal(std.ie* _Val)
+    {
+        return _Val;
+    }
+
+    internal static std.ge* ForwardWideAllocator(std.ge* _Arg)
+    {
+        return _Arg;
+    }
+
+    internal static std.ii* AddressOfNarrowStringVal(std.ii* _Val)
+    {
+        return _Val;
+    }
+
+    internal static std.gb* ForwardNarrowAllocator(std.gb* _Arg)
+    {
+        return _Arg;
+    }
+
+    internal static weldavik.log.LoggerInterface* PointerBaseGet(std.jb* @this)
+    {
+        return *(weldavik.log.LoggerInterface**)@this;
+    }
+
+    internal static std.jd* WrapperPairGetDeleter(std.io* @this)
+    {
+        return (std.jd*)@this;
+    }
+
+    internal static void DeleteWrapper(std.jd* @this, weldavik.bridge.archiver.details.ArchiverModuleWrapper* _Ptr)
+    {
+        if (_Ptr != null)
+        {
+            arj(_Ptr, 1);
+        }
+    }
+
+    internal static void WideBufferDestruct(std.ie._Bxty* @this)
+    {
+    }
+
+    internal static std.ge* WideAllocatorRebind(std.ge* @this, std.ge* _Al)
+    {
+        return @this;
+    }
+
+    internal static ulong WideAllocatorMaxSize(std.ge* __unnamed000)
+    {
+        return 0x7fff_ffff_ffff_ffff;
+    }
+
+    internal static void NarrowBufferDestruct(std.ii._Bxty* @this)
+    {
+    }
+
+    internal static std.gb* NarrowAllocatorRebind(std.gb* @this, std.gb* _Al)
+    {
+        return @this;
+    }
+
+    internal static std.ge* WideStringGetAllocator(std.eg* @this)
+    {
+        return (std.ge*)@this;
+    }
+
+    internal static std.ge* WideStringGetAllocatorConst(std.eg* this_)
+    {
+        return (std.ge*)this_;
+    }
+
+    internal static std.gb* NarrowStringGetAllocator(std.ef* @this)
+    {
+        return (std.gb*)@this;
+    }
+
+    internal static std.gb* NarrowStringGetAllocatorConst(std.ef* this_)
+    {
+        return (std.gb*)this_;
+    }
+
+    internal static void AssignWideChar(char* _Left, char* _Right)
+    {
+        *(ushort*)_Left = *(ushort*)_Right;
+    }
+
+    [SpecialName]
+    internal static std.ge* WideAllocatorConstruct(std.ge* @this, std.ge* _Al)
+    {
+        return @this;
+    }
+
+    [SpecialName]
+    internal static std.gd* AssignFirstTraits(std.gd* @this, std.gd* _Other)
+    {
+        return @this;
+    }
+
+    [SpecialName]
+    internal static std.gc* AssignSecondTraits(std.gc* @this, std.gc* _Other)
+    {
+        return @this;
+    }
+
+    [SpecialName]
+    internal static std.gb* NarrowAllocatorConstruct(std.gb* @this, std.gb* _Al)
+    {
+        return @this;
+    }
+
+    internal static char** ForwardWidePointer(char** _Arg)
+    {
+        return _Arg;
+    }
+
+    /// <summary>
+    /// One extra slot is added for the terminating null, then removed again, so the caller still
+    /// sees the usable capacity. For example, capacity 7 gives 8 chars, which is 16 bytes.
+    /// </summary>
+    internal static char* AllocateWideForCapacity(std.ge* _Al, ulong* _Capacity)
+    {
+        *_Capacity += 1;
+        var _Size = *_Capacity;
+        // Checked before doubling, because a larger count times 2 would wrap past 64 bits.
+        if (_Size > 0x7FFF_FFFF_FFFF_FFFF)
+        {
+            akb();
+        }
+
+        var _Bytes = _Size * 2;
+        // Blocks of 4096 bytes or more go through ati and all others through @new, so each block
+        // must be freed by the matching path. A zero size gives null.
+        void* ptr = _Bytes == 0 ? null : _Bytes >= 0x1000 ? ati(_Bytes) : @new(_Bytes);
+        *_Capacity -= 1;
+        return (char*)ptr;
+    }
+
+    internal static void ConstructWidePointer(char** _Obj, char** _Right)
+    {
+        *(nint*)_Obj = *(nint*)_Right;
+    }
+
+    internal static char* UnfancyWide(char* _Ptr)
+    {
+        return _Ptr;
+    }
+
+    internal static weldavik.bridge.archiver.details.ArchiverModuleWrapper** ForwardWrapperPointer(
+        weldavik.bridge.archiver.details.ArchiverModuleWrapper** _Arg)
+    {
+        return _Arg;
+    }
+
+    internal static std.ge* AddressOfWideAllocator(std.ge* _Arg)
+    {
+        return _Arg;
+    }
+
+    /// <summary>
+    /// As in the wide case, +1 leaves room for the terminator. No overflow check is needed because
+    /// each char is one byte.
+    /// </summary>
+    internal static sbyte* AllocateNarrowForCapacity(std.gb* _Al, ulong* _Capacity)
+    {
+        *_Capacity += 1;
+        var _Size = *_Capacity;
+        void* ptr = _Size == 0 ? null : _Size >= 0x1000 ? ati(_Size) : @new(_Size);
+        *_Capacity -= 1;
+        return (sbyte*)ptr;
+    }
+
+    internal static sbyte* UnfancyNarrow(sbyte* _Ptr)
+    {
+        return _Ptr;
+    }
+
+    internal static void ConstructNarrowPointer(sbyte** _Obj, sbyte** _Right)
+    {
+        *(nint*)_Obj = *(nint*)_Right;
+    }
+
+    internal static std.gb* AddressOfNarrowAllocator(std.gb* _Arg)
+    {
+        return _Arg;
+    }
+
+    internal static void AssignWidePointer(char** _Obj, char** _Right)
+    {
+        *(nint*)_Obj = *(nint*)_Right;
+    }
+
+    internal static void AssignNarrowPointer(sbyte** _Obj, sbyte** _Right)
+    {
+        *(nint*)_Obj = *(nint*)_Right;
+    }
+
+    internal static std.ge* WidePairGetFirst(std.hz* @this)
+    {
+        return (std.ge*)@this;
+    }
+
+    internal static std.ge* WidePairGetFirstConst(std.hz* this_)
+    {
+        return (std.ge*)this_;
+    }
+
+    internal static void WideBufferConstruct(std.ie._Bxty* __unnamed000)
+    {
+    }
+
+    internal static void WideStringValConstruct(std.ie* @this)
+    {
+    }
+
+    internal static std.gb* NarrowPairGetFirst(std.ic* @this)
+    {
+        return (std.gb*)@this;
+    }
+
+    internal static std.gb* NarrowPairGetFirstConst(std.ic* this_)
+    {
+        return (std.gb*)this_;
+    }
+
+    internal static void NarrowBufferConstruct(std.ii._Bxty* __unnamed000)
+    {
+    }
+
+    internal static void NarrowStringValConstruct(std.ii* @this)
+    {
+    }
+
+    internal static void WideStringSwapProxy(std.eg* @this, std.eg* _Right)
+    {
+    }
+
+    internal static void NarrowStringSwapProxy(std.ef* @this, std.ef* _Right)
+    {
+    }
+
+    internal static ulong NarrowStringMaxSize(std.ef* __unnamed000)
+    {
+        return 0x7fff_ffff_ffff_ffff;
+    }
+
+    internal static void AssignNarrowChar(sbyte* _Left, sbyte* _Right)
+    {
+        *_Left = *_Right;
+    }
+
+    /// <summary>
+    /// Unlike the capacity form, the count is used as is, with no terminator slot added.
+    /// </summary>
+    internal static char* AllocateWideForCount(std.ge* _Al, ulong* _Count)
+    {
+        var _Size = *_Count;
+        if (_Size > 0x7FFF_FFFF_FFFF_FFFF)
+        {
+            akb();
+        }
+
+        var _Bytes = _Size * 2;
+        void* ptr = _Bytes == 0 ? null : _Bytes >= 0x1000 ? ati(_Bytes) : @new(_Bytes);
+        return (char*)ptr;
+    }
+
+    internal static char** MoveWidePointer(char** _Val)
+    {
+        return _Val;
+    }
+
+    internal static char** AddressOfWidePointer(char** _Arg)
+    {
+        return _Arg;
+    }
+
+    internal static sbyte* AllocateNarrowForCount(std.gb* _Al, ulong* _Count)
+    {
+        var _Size = *_Count;
+        void* ptr = _Size == 0 ? null : _Size >= 0x1000 ? ati(_Size) : @new(_Size);
+        return (sbyte*)ptr;
+    }
+
+    internal static sbyte** MoveNarrowPointer(sbyte** _Val)
+    {
+        return _Val;
+    }
+
+    internal static sbyte** AddressOfNarrowPointer(sbyte** _Arg)
+    {
+        return _Arg;
+    }
+
+    internal static sbyte** ForwardNarrowPointer(sbyte** _Arg)
+    {
+        return _Arg;
+    }
+
+    internal static void DestroyWidePointer(char** _Obj)
+    {
+    }
+
+    internal static void DestroyNarrowPointer(sbyte** _Obj)
+    {
+    }
+
+    internal static ulong NarrowAllocatorMaxSize(std.gb* __unnamed000)
+    {
+        return 0xFFFF_FFFF_FFFF_FFFF;
+    }
+
+    internal static void* Allocate(ulong _Bytes)
+    {
+        // Same size split as the allocators: 0 gives null, 4096 or more uses ati, and anything
+        // smaller uses @new.
+        return _Bytes == 0 ? null : _Bytes >= 0x1000 ? ati(_Bytes) : @new(_Bytes);
+    }
+
+    internal static char* WideAllocatorAllocate(std.ge* _Al, ulong _Count)
+    {
+        if (_Count > 0x7FFF_FFFF_FFFF_FFFF)
+        {
+            akb();
+        }
+
+        var _Bytes = _Count * 2;
+        void* ptr = _Bytes == 0 ? null : _Bytes >= 0x1000 ? ati(_Bytes) : @new(_Bytes);
+        return (char*)ptr;
+    }
+
+    internal static sbyte* NarrowAllocatorAllocate(std.gb* _Al, ulong _Count)
+    {
+        void* ptr = _Count == 0 ? null : _Count >= 0x1000 ? ati(_Count) : @new(_Count);
+        return (sbyte*)ptr;
+    }
+
+    /// <summary>
+    /// For example, 10 chars is 20 bytes. The check stops the doubling from overflowing.
+    /// </summary>
+    internal static ulong WideByteCount(ulong _Count)
+    {
+        if (_Count > 0x7FFF_FFFF_FFFF_FFFF)
+        {
+            akb();
+        }
+
+        return _Count * 2;
+    }
+
+    internal static ulong NarrowByteCount(ulong _Count)
+    {
+        return _Count;
+    }
+
+    [ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
+    [SecurityCritical]
+    internal static void __ehvec_dtor(
+        void* ptr,
+        ulong size,
+        int count,
+        delegate*<void*, void> destructor)
+    {
+        // Widens the count and forwards to the unsigned overload.
+        __ehvec_dtor(ptr, size, (ulong)count, destructor);
+    }
+
+    internal static void ThrowNestedModuleLoadException(Exception innerException, Exception nestedException)
+    {
+        throw new ModuleLoadExceptionHandlerException("A nested exception occurred after the primary exception " +
+            "that caused the C++ module to fail to load.\n", innerException, nestedException);
+    }
+
+    internal static void ThrowModuleLoadException(string errorMessage)
+    {
+        throw new ModuleLoadException(errorMessage);
+    }
+
+    internal static void ThrowModuleLoadException(string errorMessage, Exception innerException)
+    {
+        throw new ModuleLoadException(errorMessage, innerException);
+    }
+
+    internal static void RegisterModuleUninitializer(EventHandler handler)
+    {
+        ModuleUninitializer._ModuleUninitializer.AddHandler(handler);
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool __scrt_is_safe_for_managed_code()
+    {
+        // Managed code is refused while the native DLL entry reason is 0 or 1, which are process
+        // detach and attach, because the loader lock is held then.
+        uint reason = __scrt_native_dllmain_reason;
+        return reason is not (0u or 1u);
+    }
+
+    [SecuritySafeCritical]
+    internal static int DefaultDomainCookieCallback(void* cookie)
+    {
+        GC.KeepAlive(int.MaxValue);
+        return 0;
+    }
+    
+    [SecuritySafeCritical]
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool NeedsNativeInitialization()
+    {
+#pragma warning disable 420
+        // Native start-up is still needed if either branch reports that its initialisation has not
+        // yet finished.
+        var result = (atv() && !agd) ||
+            (atw() && !agj && __scrt_current_native_startup_state == __scrt_native_startup_state.uninitialized);
+#pragma warning restore 420
+        return result;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool GetNativeInitializedFlag()
+    {
+        return agb;
+    }
+
+    internal static void ResetModuleInitialized()
+    {
+        moduleInitialized = 0;
+    }
+
+    internal static void ResetModuleUninitialized()
+    {
+        moduleUninitialized = 0;
+    }
+
+    internal static void ResetDefaultDomainFlag()
+    {
+        defaultDomainFlag = false;
+    }
+
+    internal static void ResetPerProcessInitProgress()
+    {
+        perProcessInitProgress = default(Progress);
+    }
+
+    internal static void ResetNativeInitProgress()
+    {
+        nativeInitProgress = default(Progress);
+    }
+
+    internal static void ResetPerAppDomainInitProgress()
+    {
+        perAppDomainInitProgress = default(Progress);
+    }
+
+    internal static void ResetVtableInitProgress()
+    {
+        vtableInitProgress = default(Progress);
+    }
+
+    [SecuritySafeCritical]
+    internal static void InitializeDefaultDomain(LanguageSupport* _support)
+    {
+        // The message is set before each step, so a failure reports the stage that was running.
+        SetErrorMessage((nt*)_support, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
+        atz();
+    }
+
+    [DebuggerStepThrough]
+    [SecurityCritical]
+    internal static void RegisterUnloadEvents(LanguageSupport* _support)
+    {
+        SetErrorMessage((nt*)_support, "The C++ module failed to load during registration for the unload events.\n");
+        RegisterModuleUninitializer(new EventHandler(DomainUnload));
+    }
+
+    [SecurityCritical]
+    internal static void RunExitCallbacks()
+    {
+        _app_exit_callback();
+    }
+
+    [SecurityCritical]
+    internal static int ExitCallbackDefaultDomain(void* cookie)
+    {
+#pragma warning disable 420
+        // Exit callbacks run first. The native runtime is shut down only if it was started through
+        // this path, and the state is reset so a later start can run again.
+        _exit_callback();
+        agd = false;
+        if (agg)
+        {
+            _cexit();
+            __scrt_current_native_startup_state = __scrt_native_startup_state.uninitialized;
+            agg = false;
+        }
+
+        agj = false;
+#pragma warning restore 420
+        return 0;
+    }
+
+    [SecurityCritical]
+    [PrePrepareMethod]
+    [ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
+    internal static void DomainUnload(object sender, EventArgs eventArgs)
+    {
+#pragma warning disable 420
+        // The exchange makes sure the uninitialise work runs once per module, even if unload is
+        // raised more than once.
+        if (moduleInitialized != 0 && Interlocked.Exchange(ref moduleUninitialized, 1) == 0)
+        {
+            // Only the last user to decrement also runs the final process-wide teardown.
+            bool lastDecrement = Interlocked.Decrement(ref age) == 0;
+            RunExitCallbacks();
+            if (lastDecrement)
+            {
+                auq();
+            }
+        }
+#pragma warning restore 420
+    }
+
+    [SecurityCritical]
+    [DebuggerStepThrough]
+    [ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
+    internal static void CleanupOnLoadFailure(LanguageSupport* _support, Exception innerException)
+    {
+        // A failure during cleanup is wrapped together with the original load error, so neither
+        // one is lost.
+        try
+        {
+#pragma warning disable 420
+            bool lastDecrement = Interlocked.Decrement(ref age) == 0;
+            RunExitCallbacks();
+            if (lastDecrement)
+            {
+                auq();
+            }
+#pragma warning restore 420
+        }
+        catch (Exception exception)
+        {
+            ThrowNestedModuleLoadException(innerException, exception);
+        }
+        catch
+        {
+            ThrowNestedModuleLoadException(innerException, null);
+        }
+    }
+
+    [SecurityCritical]
+    internal static LanguageSupport* LanguageSupportConstruct(LanguageSupport* __llPtr_)
+    {
+        AllocErrorMessage((nt*)__llPtr_);
+        return __llPtr_;
+    }
+
+    [SecurityCritical]
+    internal static void LanguageSupportDestruct(LanguageSupport* __llPtr_)
+    {
+        FreeErrorMessage((nt*)__llPtr_);
+    }
+
+    [SecurityCritical]
+    [DebuggerStepThrough]
+    [ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
+    internal static void Initialize(LanguageSupport* _support)
+    {
+        bool doEnterCriticalRegion = false;
+#pragma warning disable 420
+        // The increment sits inside a finally block of a constrained region, so a thread abort
+        // cannot separate it from setting the flag. Cleanup then decrements only if the increment
+        // really happened.
+        RuntimeHelpers.PrepareConstrainedRegions();
+        try
+        {
+            SetErrorMessage((nt*)_support, "The C++ module failed to load.\n");
+            RuntimeHelpers.PrepareConstrainedRegions();
+            try
+            {
+            }
+            finally
+            {
+                Interlocked.Increment(ref age);
+                doEnterCriticalRegion = true;
+            }
+
+            aun(_support);
+        }
+        catch (Exception exception)
+        {
+            if (doEnterCriticalRegion)
+            {
+                CleanupOnLoadFailure(_support, exception);
+            }
+
+            // The message in effect when the failure occurred names the start-up stage that
+            // failed.
+            ThrowModuleLoadException(GetErrorMessage((nt*)_support), exception);
+        }
+        catch
+        {
+            if (doEnterCriticalRegion)
+            {
+                CleanupOnLoadFailure(_support, null);
+            }
+
+            ThrowModuleLoadException(GetErrorMessage((nt*)_support), null);
+        }
+#pragma warning restore 420
+    }
+
+    [SecuritySafeCritical]
+    internal static string GetErrorMessage(nt* @value)
+    {
+        // The slot holds a GCHandle made by AllocErrorMessage; it must be allocated before this is
+        // called.
+        var gcHandle = (GCHandle)new IntPtr(*(nint*)@value);
+        return (string)gcHandle.Target;
+    }
+
+    [DebuggerStepThrough]
+    [SecurityCritical]
+    internal static nt* SetErrorMessage(nt* @value, string messageText)
+    {
+        var gcHandle = (GCHandle)new IntPtr(*(nint*)@value);
+        gcHandle.Target = messageText;
+        return @value;
+    }
+
+    [DebuggerStepThrough]
+    [SecurityCritical]
+    internal static void FreeErrorMessage(nt* @value)
+    {
+        var gcHandle = (GCHandle)new IntPtr(*(nint*)@value);
+        gcHandle.Free();
+        *(nint*)@value = 0;
+    }
+    
+    [SecuritySafeCritical]
+    [DebuggerStepThrough]
+    internal static nt* AllocErrorMessage(nt* @value)
+    {
+        // The handle starts out with a null target. SetErrorMessage later replaces the target, so
+        // the handle itself never has to change.
+        var gcHandle = (nint)GCHandle.Alloc(null);
+        *(void**)@value = gcHandle.ToPointer();
+        return @value;
+    }
+
+    [SecurityCritical]
+    [DebuggerStepThrough]
+    internal static ValueType GetLockObjectHandle()
+    {
+        if (lockHandle != null)
+        {
+            var ptr = new IntPtr(lockHandle);
+            return (ValueType)GCHandle.FromIntPtr(ptr);
+        }
+
+        return null;
+    }
+    
+    [SecurityCritical]
+    [DebuggerStepThrough]
+    internal static void SetLockObject(object value)
+    {
+        lockHandle = null;
+        avc(value);
+    }
+    
+    [SecurityCritical]
+    [DebuggerStepThrough]
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool IsLockInitialized()
+    {
+        return avd() != null;
+    }
+
+    [SecurityCritical]
+    [DebuggerStepThrough]
+    internal static void AddLockRef()
+    {
+        // The first reference creates the lock object and restarts the count.
+        if (!IsLockInitialized())
+        {
+            SetLockObject(new object());
+            lockRefCount = 0;
+        }
+
+        lockRefCount++;
+    }
+
+    [SecurityCritical]
+    [DebuggerStepThrough]
+    internal static void ReleaseLockRef()
+    {
+        // When the count reaches zero, the lock object is released.
+        lockRefCount--;
+        if (lockRefCount == 0)
+        {
+            ave();
+        }
+    }
+    
+    [SecurityCritical]
+    [DebuggerStepThrough]
+    internal static void EnterLock()
+    {
+        Monitor.Enter(avd());
+    }
+    
+    [SecurityCritical]
+    [DebuggerStepThrough]
+    internal static void ExitLock()
+    {
+        Monitor.Exit(avd());
+    }
+    
+    [SecurityCritical]
+    [DebuggerStepThrough]
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool TryEnterLock()
+    {
+        // Returns false without waiting when there is no lock yet.
+        bool returnValue = false;
+        if (IsLockInitialized())
+        {
+            EnterLock();
+            returnValue = true;
+        }
+
+        return returnValue;
+    }
+
+    [SecurityCritical]
+    [DebuggerStepThrough]
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool TryExitLock()
+    {
+        bool returnValue = false;
+        if (IsLockInitialized())
+        {
+            ExitLock();
+            returnValue = true;
+        }
+
+        return returnValue;
+    }
+    
+    [SecurityCritical]
+    [DebuggerStepThrough]
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool InitializeLock()
+    {
+        AddLockRef();
+        return IsLockInitialized();
+    }
+    
+    [SecurityCritical]
+    [DebuggerStepThrough]
+    internal static void TerminateLock()
+    {
+        ReleaseLockRef();
+    }
+
+    [SecurityCritical]
+    [DebuggerStepThrough]
+    internal static int _initatexit_m()
+    {
+        const bool enterCriticalSection = true;
+        var returnValue = 0;
+        if (InitializeLock() == enterCriticalSection)
+        {
+            // 256 bytes holds 32 pointer-sized entries, which matches the size of 32 set below.
+            // The list starts empty, with end equal to begin.
+            IntPtr initialAtExits = Marshal.AllocHGlobal(256);
+            aid = (delegate*<void>*)EncodePointer(initialAtExits.ToPointer());
+            aih = aid;
+            aie = 32;
+            returnValue = 1;
+        }
+
+        return returnValue;
+    }
+
+    [SecurityCritical]
+    [DebuggerStepThrough]
+    internal static int _initatexit_app_domain()
+    {
+        // Unlike _initatexit_m, this returns 1 even when the lock could not be set up.
+        bool enterCriticalSection = true;
+        if (InitializeLock() == enterCriticalSection)
+        {
+            IntPtr ptr = Marshal.AllocHGlobal(256);
+            __onexitbegin_app_domain = (delegate*<void>*)EncodePointer(ptr.ToPointer());
+            __onexitend_app_domain = __onexitbegin_app_domain;
+            __exit_list_size_app_domain = 32;
+        }
+
+        return 1;
+    }
+    
+    [DebuggerStepThrough]
+    internal static ModuleHandle GetThisModuleHandle()
+    {
+        return typeof(ThisModule).Module.ModuleHandle;
+    }
+
+    [SecurityCritical]
+    [DebuggerStepThrough]
+    internal static delegate*<void*> ResolveFunctionPointer(delegate*<void*> methodToken)
+    {
+        // The token is resolved against this module only, so it must come from this module.
+        IntPtr pointer = GetThisModuleHandle().ResolveMethodHandle((int)(nint)methodToken).GetFunctionPointer();
+        return (delegate*<void*>)pointer.ToPointer();
+    }
+}
