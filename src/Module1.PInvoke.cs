@@ -8,21 +8,18 @@ internal unsafe partial class Module1
     /// Fills the caller-supplied conversion block and returns that same pointer, so the result
     /// needs no separate release.
     /// </summary>
-    [DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
+    [DllImport("bridge_native", EntryPoint = "GetLocaleConversion", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern _Cvtvec* GetLocaleConversion(std._Locinfo* arg1, _Cvtvec* arg2);
 
     /// <summary>
     /// Returns a pointer into locale data that the locale info owns, so callers must not free it.
     /// </summary>
-    [DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
+    [DllImport("bridge_native", EntryPoint = "GetLocaleDayNames", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern ushort* GetLocaleDayNames(std._Locinfo* arg1);
 
-    [DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
+    [DllImport("bridge_native", EntryPoint = "GetLocaleMonthNames", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern ushort* GetLocaleMonthNames(std._Locinfo* arg1);
 
@@ -30,8 +27,7 @@ internal unsafe partial class Module1
     /// The signature follows the Win32 conversion call: code page, flags, source and length,
     /// destination and size, default char and a used-default flag.
     /// </summary>
-    [DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
+    [DllImport("bridge_native", EntryPoint = "WideCharToMultiByte", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern int WideCharToMultiByte(uint arg1, uint arg2, char* arg3, int arg4, sbyte* arg5,
         int arg6, sbyte* arg7, int* arg8);
@@ -39,15 +35,14 @@ internal unsafe partial class Module1
     /// <summary>
     /// This does not return; control leaves through the native exception machinery.
     /// </summary>
-    [DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
+    [DllImport("bridge_native", EntryPoint = "_CxxThrowException", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern void _CxxThrowException(void* arg1, _s__ThrowInfo* arg2);
 
     /// <summary>
     /// This is array new; its result must be released with DeleteArray, not with delete.
     /// </summary>
-    [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+    [DllImport("libstdc++.so.6", EntryPoint = "_Znam", CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern void* NewArray(ulong Size);
 
@@ -55,8 +50,7 @@ internal unsafe partial class Module1
     /// The logger is written into the caller's return buffer, and that same buffer pointer is
     /// returned.
     /// </summary>
-    [DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
+    [DllImport("bridge_native", EntryPoint = "GetLogger", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern std.gg* GetLogger(weldavik.log.LogManager* __points_to_param_1, std.gg* __return_buffer_param_2,
         std.au arg3);
@@ -64,8 +58,7 @@ internal unsafe partial class Module1
     /// <summary>
     /// The manager is shared and is never freed by this bridge.
     /// </summary>
-    [DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
+    [DllImport("bridge_native", EntryPoint = "GetLogManager", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern weldavik.log.LogManager* GetLogManager();
 
@@ -73,25 +66,22 @@ internal unsafe partial class Module1
     /// The string object is built in place at the first argument, which must point to uninitialised
     /// storage.
     /// </summary>
-    [DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
+    [DllImport("bridge_native", EntryPoint = "InitializeNarrowString", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern void InitializeNarrowString(std.ef* __points_to_param_1, std.bi arg2);
 
-    [DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
+    [DllImport("bridge_native", EntryPoint = "InitializeWideString", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern void InitializeWideString(std.eg* __points_to_param_1, std.au arg2);
 
     /// <summary>
     /// Pairs with __ExceptionPtrCopy; every copied exception_ptr must be destroyed exactly once.
     /// </summary>
-    [DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
+    [DllImport("bridge_native", EntryPoint = "__ExceptionPtrDestroy", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern void __ExceptionPtrDestroy(void* arg1);
 
-    [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+    [DllImport("libstdc++.so.6", EntryPoint = "_ZdlPvm", CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern void delete(void* __points_to_param_1, ulong arg2);
 
@@ -99,59 +89,52 @@ internal unsafe partial class Module1
     /// Deep-copies the message data from the second argument into the first, so each copy must be
     /// destroyed on its own.
     /// </summary>
-    [DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
+    [DllImport("bridge_native", EntryPoint = "__std_exception_copy", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern void __std_exception_copy(__std_exception_data* arg1, __std_exception_data* arg2);
 
     /// <summary>
     /// Does not return.
     /// </summary>
-    [DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
+    [DllImport("bridge_native", EntryPoint = "ThrowWithMessage", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern void ThrowWithMessage(sbyte* arg1);
 
-    [DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
+    [DllImport("bridge_native", EntryPoint = "ThrowDefaultError", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern void ThrowDefaultError();
 
-    [DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
+    [DllImport("bridge_native", EntryPoint = "__ExceptionPtrCopy", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern void __ExceptionPtrCopy(void* arg1, void* arg2);
 
     /// <summary>
     /// Scalar new; allocation failure is reported by throwing, not by returning null.
     /// </summary>
-    [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+    [DllImport("libstdc++.so.6", EntryPoint = "_Znwm", CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern void* @new(ulong Size);
 
     /// <summary>
     /// Reports an invalid parameter and ends the process; callers must not rely on it returning.
     /// </summary>
-    [DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
+    [DllImport("bridge_native", EntryPoint = "_invoke_watson", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern void _invoke_watson(char* arg1, char* arg2, char* arg3, uint arg4, ulong arg5);
 
-    [DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
+    [DllImport("bridge_native", EntryPoint = "calloc", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern void* calloc(ulong arg1, ulong arg2);
 
-    [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+    [DllImport("libstdc++.so.6", EntryPoint = "_ZdaPvm", CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern void DeleteArray(void* arg1, ulong arg2);
 
-    [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+    [DllImport("libstdc++.so.6", EntryPoint = "_ZdaPv", CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern void DeleteArray(void* arg1);
 
-    [DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
+    [DllImport("bridge_native", EntryPoint = "__std_exception_destroy", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern void __std_exception_destroy(__std_exception_data* arg1);
 
@@ -159,30 +142,26 @@ internal unsafe partial class Module1
     /// Used as an exception filter while unwinding frames, so its result decides whether the
     /// handler runs.
     /// </summary>
-    [DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
+    [DllImport("bridge_native", EntryPoint = "__FrameUnwindFilter", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern int __FrameUnwindFilter(_EXCEPTION_POINTERS* arg1);
 
-    [DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
+    [DllImport("bridge_native", EntryPoint = "__current_exception_context", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern void** __current_exception_context();
 
     /// <summary>
     /// Ends the process; nothing after the call runs.
     /// </summary>
-    [DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
+    [DllImport("bridge_native", EntryPoint = "terminate", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern void terminate();
 
-    [DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
+    [DllImport("bridge_native", EntryPoint = "__current_exception", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern void** __current_exception();
 
-    [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+    [DllImport("bridge_native", EntryPoint = "_getFiberPtrId", CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern void* _getFiberPtrId();
 
@@ -190,25 +169,22 @@ internal unsafe partial class Module1
     /// Runs the native exit work without ending the process, so managed shutdown can go on
     /// afterwards.
     /// </summary>
-    [DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
+    [DllImport("bridge_native", EntryPoint = "_cexit", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern void _cexit();
 
-    [DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
+    [DllImport("bridge_native", EntryPoint = "Sleep", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern void Sleep(uint arg1);
 
-    [DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
+    [DllImport("bridge_native", EntryPoint = "abort", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern void abort();
 
     /// <summary>
     /// Must run before any code that checks the stack cookie, or those checks fail.
     /// </summary>
-    [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+    [DllImport("bridge_native", EntryPoint = "__security_init_cookie", CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern void __security_init_cookie();
 }

@@ -87,6 +87,47 @@ internal unsafe partial class Module1
         return @this;
     }
 
+    /// <summary>
+    /// Copy-constructs a wide string at @this: an empty one in place, then assigned, so that a heap
+    /// buffer is taken only when the text does not fit in place.
+    /// </summary>
+    internal static void blg(std.eg* @this, std.eg* _Right)
+    {
+        *(ulong*)((byte*)@this + 24) = 7;
+        apa(@this, _Right);
+    }
+
+    /// <summary>
+    /// Assigns a wide string: @this keeps its buffer when the text fits its capacity, else it takes a
+    /// new one of capacity length | 7 and frees the old heap buffer. Bytes 0-15 hold the chars in place
+    /// while the capacity is under 8, else the pointer to them; 16 is the size and 24 the capacity.
+    /// </summary>
+    internal static void apa(std.eg* @this, std.eg* _Right)
+    {
+        var _Length = *(ulong*)((byte*)_Right + 16);
+        var _Capacity = (ulong*)((byte*)@this + 24);
+        var _Old = *_Capacity < 8 ? (char*)@this : *(char**)@this;
+        var _Ptr = _Old;
+        if (_Length > *_Capacity)
+        {
+            var _Max = WideStringMaxSize(@this);
+            var _NewCapacity = _Length | 7;
+            _NewCapacity = *MinPointer(&_NewCapacity, &_Max);
+            _Ptr = AllocateWideForCapacity(WideStringGetAllocator(@this), &_NewCapacity);
+            if (*_Capacity >= 8)
+            {
+                Deallocate(_Old, (*_Capacity + 1) * 2);
+            }
+
+            ConstructWidePointer((char**)@this, &_Ptr);
+            *_Capacity = _NewCapacity;
+        }
+
+        var _Source = *(ulong*)((byte*)_Right + 24) < 8 ? (char*)_Right : *(char**)_Right;
+        Buffer.MemoryCopy(_Source, _Ptr, (_Length + 1) * 2, (_Length + 1) * 2);
+        *(ulong*)((byte*)@this + 16) = _Length;
+    }
+
     internal static void BaseInterfaceConstructWithInfo(weldavik.plugin.BaseInterface* @this, weldavik.application.InformationInterface* _info)
     {
     }
@@ -224,6 +265,35 @@ internal unsafe partial class Module1
         aqd((std.jb*)@this);
     }
 
+    /// <summary>
+    /// Releases a shared pointer: its control block, at offset 8, holds the use count at 8 and the
+    /// weak count at 12. The last use destroys the object through the block's first virtual
+    /// function; the last weak reference then frees the block through its second.
+    /// </summary>
+    internal static void aqd(std.jb* @this)
+    {
+        var _Rep = *(byte**)((byte*)@this + 8);
+        if (_Rep == null)
+        {
+            return;
+        }
+
+        var _Vtable = *(delegate* unmanaged<void*, void>**)_Rep;
+        if (Interlocked.Decrement(ref *(int*)(_Rep + 8)) == 0)
+        {
+            _Vtable[0](_Rep);
+            if (Interlocked.Decrement(ref *(int*)(_Rep + 12)) == 0)
+            {
+                _Vtable[1](_Rep);
+            }
+        }
+    }
+
+    internal static void aqg(std.gj* @this)
+    {
+        aqd((std.jb*)@this);
+    }
+
     internal static void PointerBaseDestruct(std.gj* @this)
     {
         aqg(@this);
@@ -246,6 +316,19 @@ internal unsafe partial class Module1
         if (ptr != null)
         {
             arj(ptr, 1);
+        }
+    }
+
+    /// <summary>
+    /// The wrapper's deleting destructor: frees its module's handle, then, when bit 0 of the flags is
+    /// set, the wrapper itself.
+    /// </summary>
+    internal static void arj(weldavik.bridge.archiver.details.ArchiverModuleWrapper* @this, int flags)
+    {
+        GcRootFree((gi*)@this);
+        if ((flags & 1) != 0)
+        {
+            delete(@this, 8);
         }
     }
 
@@ -642,6 +725,48 @@ internal unsafe partial class Module1
         return _Bytes == 0 ? null : _Bytes >= 0x1000 ? ati(_Bytes) : @new(_Bytes);
     }
 
+    /// <summary>
+    /// Frees a block of Allocate's by the path it came from.
+    /// </summary>
+    internal static void Deallocate(void* _Ptr, ulong _Bytes)
+    {
+        if (_Bytes >= 0x1000)
+        {
+            // ati keeps the block's own pointer just before the aligned one.
+            _Bytes += 39;
+            _Ptr = ((void**)_Ptr)[-1];
+        }
+
+        delete(_Ptr, _Bytes);
+    }
+
+    /// <summary>
+    /// Allocates a big block aligned to 32 bytes, with the block's own pointer stored in the 8 bytes
+    /// before the returned one: 39 extra bytes leave room for both.
+    /// </summary>
+    internal static void* ati(ulong _Bytes)
+    {
+        var _Block_size = _Bytes + 39;
+        if (_Block_size <= _Bytes)
+        {
+            akb();
+        }
+
+        var _Holder = (ulong)@new(_Block_size);
+        var _Ptr = (void**)((_Holder + 39) & ~31UL);
+        _Ptr[-1] = (void*)_Holder;
+        return _Ptr;
+    }
+
+    /// <summary>
+    /// The allocators' length error: the byte size would pass 64 bits. Native exceptions cannot
+    /// cross managed frames here, so it is a managed one.
+    /// </summary>
+    internal static void akb()
+    {
+        throw new OutOfMemoryException("bad array new length");
+    }
+
     internal static char* WideAllocatorAllocate(std.ge* _Al, ulong _Count)
     {
         if (_Count > 0x7FFF_FFFF_FFFF_FFFF)
@@ -688,6 +813,25 @@ internal unsafe partial class Module1
     {
         // Widens the count and forwards to the unsigned overload.
         __ehvec_dtor(ptr, size, (ulong)count, destructor);
+    }
+
+    /// <summary>
+    /// Destroys the count elements of size bytes at ptr, the last first.
+    /// </summary>
+    [ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
+    [SecurityCritical]
+    internal static void __ehvec_dtor(
+        void* ptr,
+        ulong size,
+        ulong count,
+        delegate*<void*, void> destructor)
+    {
+        var element = (byte*)ptr + size * count;
+        while (count-- > 0)
+        {
+            element -= size;
+            destructor(element);
+        }
     }
 
     internal static void ThrowNestedModuleLoadException(Exception innerException, Exception nestedException)
@@ -789,6 +933,116 @@ internal unsafe partial class Module1
         atz();
     }
 
+    /// <summary>
+    /// Runs the start-up stages in order. Each first sets its failure message, so a failure reports the
+    /// stage that was running, and marks its progress Started, then Finished.
+    /// </summary>
+    [SecurityCritical]
+    internal static void aun(LanguageSupport* _support)
+    {
+        SetErrorMessage((nt*)_support, "The C++ module failed to load during vtable initialization.\n");
+        vtableInitProgress = Progress.Started;
+        // Managed code has no vtables to fix up.
+        vtableInitProgress = Progress.Finished;
+
+        defaultDomainFlag = AppDomain.CurrentDomain.IsDefaultAppDomain();
+        if (!defaultDomainFlag)
+        {
+            if (NeedsNativeInitialization())
+            {
+                InitializeDefaultDomain(_support);
+            }
+        }
+        else
+        {
+            SetErrorMessage((nt*)_support, "The C++ module failed to load during native initialization.\n");
+            nativeInitProgress = Progress.Started;
+            if (!__scrt_is_safe_for_managed_code())
+            {
+                throw new InvalidOperationException("Managed code cannot start while the loader lock is held.");
+            }
+
+            if (atw() && !agj && __scrt_current_native_startup_state == __scrt_native_startup_state.uninitialized)
+            {
+                __scrt_current_native_startup_state = __scrt_native_startup_state.initializing;
+                foreach (var initializer in nativeInitializers)
+                {
+                    initializer();
+                }
+
+                __scrt_current_native_startup_state = __scrt_native_startup_state.initialized;
+                agj = true;
+                agg = true;
+                agb = true;
+            }
+
+            nativeInitProgress = Progress.Finished;
+
+            SetErrorMessage((nt*)_support, "The C++ module failed to load during process initialization.\n");
+            perProcessInitProgress = Progress.Started;
+            if (atv() && !agd)
+            {
+                RunInitializers(perProcessInitializers);
+                agd = true;
+            }
+
+            perProcessInitProgress = Progress.Finished;
+        }
+
+        SetErrorMessage((nt*)_support, "The C++ module failed to load during appdomain initialization.\n");
+        perAppDomainInitProgress = Progress.Started;
+        RunInitializers(perAppDomainInitializers);
+        perAppDomainInitProgress = Progress.Finished;
+
+        moduleInitialized = 1;
+        RegisterUnloadEvents(_support);
+    }
+
+    /// <summary>
+    /// An initializer that returns 0 fails its stage.
+    /// </summary>
+    internal static void RunInitializers(delegate*<int>[] initializers)
+    {
+        foreach (var initializer in initializers)
+        {
+            if (initializer() == 0)
+            {
+                throw new InvalidOperationException("A module initializer failed.");
+            }
+        }
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool atw()
+    {
+        return nativeInitializers.Length != 0;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool atv()
+    {
+        return perProcessInitializers.Length != 0;
+    }
+
+    /// <summary>
+    /// Runs the default domain's start work there; this runtime has only the default domain, so it
+    /// runs here.
+    /// </summary>
+    [SecuritySafeCritical]
+    internal static void atz()
+    {
+        DefaultDomainCookieCallback(null);
+    }
+
+    /// <summary>
+    /// Runs the default domain's exit work there, as atz runs its start work.
+    /// </summary>
+    [SecurityCritical]
+    internal static void auq()
+    {
+        ExitCallbackDefaultDomain(null);
+    }
+
     [DebuggerStepThrough]
     [SecurityCritical]
     internal static void RegisterUnloadEvents(LanguageSupport* _support)
@@ -801,6 +1055,52 @@ internal unsafe partial class Module1
     internal static void RunExitCallbacks()
     {
         _app_exit_callback();
+    }
+
+    [SecurityCritical]
+    internal static void _app_exit_callback()
+    {
+        RunAtExitList(ref __onexitbegin_app_domain, ref __onexitend_app_domain, ref __exit_list_size_app_domain);
+    }
+
+    [SecurityCritical]
+    internal static void _exit_callback()
+    {
+        RunAtExitList(ref aid, ref aih, ref aie);
+    }
+
+    /// <summary>
+    /// If the list was set up: under the lock, calls its entries from the last to the first, frees it
+    /// and marks it empty; then drops the lock reference that set it up.
+    /// </summary>
+    [SecurityCritical]
+    internal static void RunAtExitList(ref delegate*<void>* _Begin, ref delegate*<void>* _End, ref ulong _Size)
+    {
+        if (_Size == 0)
+        {
+            return;
+        }
+
+        EnterLock();
+        try
+        {
+            var begin = (delegate*<void>*)DecodePointer(_Begin);
+            for (var entry = (delegate*<void>*)DecodePointer(_End); entry-- > begin;)
+            {
+                ((delegate*<void>)DecodePointer(*entry))();
+            }
+
+            Marshal.FreeHGlobal((IntPtr)begin);
+            _Begin = null;
+            _End = null;
+            _Size = 0;
+        }
+        finally
+        {
+            ExitLock();
+        }
+
+        TerminateLock();
     }
 
     [SecurityCritical]
@@ -883,6 +1183,24 @@ internal unsafe partial class Module1
     internal static void LanguageSupportDestruct(LanguageSupport* __llPtr_)
     {
         FreeErrorMessage((nt*)__llPtr_);
+    }
+
+    /// <summary>
+    /// Starts the module on the first use of its code, as a C++ module starts.
+    /// </summary>
+    [SecuritySafeCritical]
+    static Module1()
+    {
+        LanguageSupport languageSupport;
+        LanguageSupportConstruct(&languageSupport);
+        try
+        {
+            Initialize(&languageSupport);
+        }
+        finally
+        {
+            LanguageSupportDestruct(&languageSupport);
+        }
     }
 
     [SecurityCritical]
@@ -993,6 +1311,40 @@ internal unsafe partial class Module1
         avc(value);
     }
     
+    /// <summary>
+    /// Keeps the lock object in lockHandle's GCHandle, allocating one when there is none.
+    /// </summary>
+    [SecurityCritical]
+    internal static void avc(object value)
+    {
+        if (lockHandle == null)
+        {
+            lockHandle = GCHandle.ToIntPtr(GCHandle.Alloc(value)).ToPointer();
+        }
+        else
+        {
+            var gcHandle = (GCHandle)GetLockObjectHandle();
+            gcHandle.Target = value;
+        }
+    }
+
+    /// <summary>
+    /// The lock object, or null when there is none.
+    /// </summary>
+    [SecurityCritical]
+    internal static object avd()
+    {
+        var gcHandle = GetLockObjectHandle();
+        return gcHandle == null ? null : ((GCHandle)gcHandle).Target;
+    }
+
+    [SecurityCritical]
+    internal static void ave()
+    {
+        ((GCHandle)GetLockObjectHandle()).Free();
+        lockHandle = null;
+    }
+
     [SecurityCritical]
     [DebuggerStepThrough]
     [return: MarshalAs(UnmanagedType.U1)]

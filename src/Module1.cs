@@ -44,4 +44,64 @@ internal unsafe partial class Module1
 
     [FixedAddressValueType]
     internal static delegate*<void>* __onexitbegin_app_domain;
+
+    /// <summary>
+    /// The per-process stage has run.
+    /// </summary>
+    [FixedAddressValueType]
+    internal static bool agd;
+
+    /// <summary>
+    /// The native stage has run.
+    /// </summary>
+    [FixedAddressValueType]
+    internal static bool agj;
+
+    /// <summary>
+    /// The native stage was run by this module's start, so its exit work is this module's too.
+    /// </summary>
+    [FixedAddressValueType]
+    internal static bool agg;
+
+    /// <summary>
+    /// The native start-up has completed.
+    /// </summary>
+    [FixedAddressValueType]
+    internal static bool agb;
+
+    /// <summary>
+    /// The started modules that share the process-wide state.
+    /// </summary>
+    [FixedAddressValueType]
+    internal static volatile int age;
+
+    /// <summary>
+    /// The process at-exit list: begin and end stored encoded, as the app-domain list is.
+    /// </summary>
+    [FixedAddressValueType]
+    internal static delegate*<void>* aid;
+
+    [FixedAddressValueType]
+    internal static delegate*<void>* aih;
+
+    [FixedAddressValueType]
+    internal static ulong aie;
+
+    [FixedAddressValueType]
+    internal static volatile __scrt_native_startup_state __scrt_current_native_startup_state;
+
+    /// <summary>
+    /// The reason of the native DllMain call that is running; uint.MaxValue while none is.
+    /// </summary>
+    [FixedAddressValueType]
+    internal static uint __scrt_native_dllmain_reason = uint.MaxValue;
+
+    /// <summary>
+    /// The module's initializers of the native, per-process and per-app-domain stages.
+    /// </summary>
+    internal static readonly delegate*<void>[] nativeInitializers = { &__security_init_cookie };
+
+    internal static readonly delegate*<int>[] perProcessInitializers = { &_initatexit_m };
+
+    internal static readonly delegate*<int>[] perAppDomainInitializers = { &_initatexit_app_domain };
 }
