@@ -52,8 +52,8 @@ internal unsafe partial class Module1
     /// </summary>
     [DllImport("bridge_native", EntryPoint = "GetLogger", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
-    internal static extern std.gg* GetLogger(weldavik.log.LogManager* __points_to_param_1, std.gg* __return_buffer_param_2,
-        std.au arg3);
+    internal static extern std.logger_shared_ptr* GetLogger(weldavik.log.LogManager* __points_to_param_1, std.logger_shared_ptr* __return_buffer_param_2,
+        std.wstring_view arg3);
 
     /// <summary>
     /// The manager is shared and is never freed by this bridge.
@@ -68,11 +68,11 @@ internal unsafe partial class Module1
     /// </summary>
     [DllImport("bridge_native", EntryPoint = "InitializeNarrowString", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
-    internal static extern void InitializeNarrowString(std.ef* __points_to_param_1, std.bi arg2);
+    internal static extern void InitializeNarrowString(std.@string* __points_to_param_1, std.string_view arg2);
 
     [DllImport("bridge_native", EntryPoint = "InitializeWideString", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
-    internal static extern void InitializeWideString(std.eg* __points_to_param_1, std.au arg2);
+    internal static extern void InitializeWideString(std.wstring* __points_to_param_1, std.wstring_view arg2);
 
     /// <summary>
     /// Pairs with __ExceptionPtrCopy; every copied exception_ptr must be destroyed exactly once.

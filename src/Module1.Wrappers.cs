@@ -76,14 +76,14 @@ internal unsafe partial class Module1
 
     internal static std.filesystem.path* PathCopy(std.filesystem.path* @this, std.filesystem.path* __unnamed000)
     {
-        blg((std.eg*)@this, (std.eg*)__unnamed000);
+        blg((std.wstring*)@this, (std.wstring*)__unnamed000);
         return @this;
     }
 
     [SpecialName]
     internal static std.filesystem.path* PathAssign(std.filesystem.path* @this, std.filesystem.path* _Source)
     {
-        apa((std.eg*)@this, (std.eg*)_Source);
+        apa((std.wstring*)@this, (std.wstring*)_Source);
         return @this;
     }
 
@@ -91,7 +91,7 @@ internal unsafe partial class Module1
     /// Copy-constructs a wide string at @this: an empty one in place, then assigned, so that a heap
     /// buffer is taken only when the text does not fit in place.
     /// </summary>
-    internal static void blg(std.eg* @this, std.eg* _Right)
+    internal static void blg(std.wstring* @this, std.wstring* _Right)
     {
         *(ulong*)((byte*)@this + 24) = 7;
         apa(@this, _Right);
@@ -102,7 +102,7 @@ internal unsafe partial class Module1
     /// new one of capacity length | 7 and frees the old heap buffer. Bytes 0-15 hold the chars in place
     /// while the capacity is under 8, else the pointer to them; 16 is the size and 24 the capacity.
     /// </summary>
-    internal static void apa(std.eg* @this, std.eg* _Right)
+    internal static void apa(std.wstring* @this, std.wstring* _Right)
     {
         var _Length = *(ulong*)((byte*)_Right + 16);
         var _Capacity = (ulong*)((byte*)@this + 24);
@@ -136,9 +136,9 @@ internal unsafe partial class Module1
     {
     }
 
-    internal static void LoggerPointerDestruct(std.fe* @this)
+    internal static void LoggerPointerDestruct(std.logger_ptr* @this)
     {
-        aqg((std.gj*)@this);
+        aqg((std.logger_ptr_base*)@this);
     }
 
     /// <summary>
@@ -193,17 +193,17 @@ internal unsafe partial class Module1
     {
     }
 
-    internal static std.fe* MoveLoggerPointer(std.fe* _Arg)
+    internal static std.logger_ptr* MoveLoggerPointer(std.logger_ptr* _Arg)
     {
         return _Arg;
     }
 
-    internal static weldavik.log.LoggerInterface* LoggerPointerGet(std.gg* @this)
+    internal static weldavik.log.LoggerInterface* LoggerPointerGet(std.logger_shared_ptr* @this)
     {
         return *(weldavik.log.LoggerInterface**)@this;
     }
 
-    internal static std.gh* WrapperPointerConstruct(std.gh* @this, weldavik.bridge.archiver.details.ArchiverModuleWrapper* _Ptr)
+    internal static std.wrapper_ptr* WrapperPointerConstruct(std.wrapper_ptr* @this, weldavik.bridge.archiver.details.ArchiverModuleWrapper* _Ptr)
     {
         *(weldavik.bridge.archiver.details.ArchiverModuleWrapper**)@this = _Ptr;
         return @this;
@@ -260,9 +260,9 @@ internal unsafe partial class Module1
         return @this;
     }
 
-    internal static void LoggerSharedPointerDestruct(std.gg* @this)
+    internal static void LoggerSharedPointerDestruct(std.logger_shared_ptr* @this)
     {
-        aqd((std.jb*)@this);
+        aqd((std.logger_shared_ptr_base*)@this);
     }
 
     /// <summary>
@@ -270,7 +270,7 @@ internal unsafe partial class Module1
     /// weak count at 12. The last use destroys the object through the block's first virtual
     /// function; the last weak reference then frees the block through its second.
     /// </summary>
-    internal static void aqd(std.jb* @this)
+    internal static void aqd(std.logger_shared_ptr_base* @this)
     {
         var _Rep = *(byte**)((byte*)@this + 8);
         if (_Rep == null)
@@ -289,17 +289,17 @@ internal unsafe partial class Module1
         }
     }
 
-    internal static void aqg(std.gj* @this)
+    internal static void aqg(std.logger_ptr_base* @this)
     {
-        aqd((std.jb*)@this);
+        aqd((std.logger_shared_ptr_base*)@this);
     }
 
-    internal static void PointerBaseDestruct(std.gj* @this)
+    internal static void PointerBaseDestruct(std.logger_ptr_base* @this)
     {
         aqg(@this);
     }
 
-    internal static weldavik.bridge.archiver.details.ArchiverModuleWrapper* WrapperPointerGet(std.gh* @this)
+    internal static weldavik.bridge.archiver.details.ArchiverModuleWrapper* WrapperPointerGet(std.wrapper_ptr* @this)
     {
         return *(weldavik.bridge.archiver.details.ArchiverModuleWrapper**)@this;
     }
@@ -308,7 +308,7 @@ internal unsafe partial class Module1
     /// Deletes through the destructor helper with flag 1, so the wrapper's memory is released as
     /// well as destroyed.
     /// </summary>
-    internal static void WrapperPointerDestruct(std.gh* @this)
+    internal static void WrapperPointerDestruct(std.wrapper_ptr* @this)
     {
         weldavik.bridge.archiver.details.ArchiverModuleWrapper* ptr =
             *(weldavik.bridge.archiver.details.ArchiverModuleWrapper**)@this;
@@ -341,7 +341,7 @@ internal unsafe partial class Module1
     /// Leaves room for the terminator within the byte limit: (max + 1) * 2 must stay inside the
     /// 64-bit range.
     /// </summary>
-    internal static ulong WideStringMaxSize(std.eg* __unnamed000)
+    internal static ulong WideStringMaxSize(std.wstring* __unnamed000)
     {
         return 0x7fff_ffff_ffff_fffe;
     }
@@ -354,29 +354,29 @@ internal unsafe partial class Module1
         return *_Left >= *_Right ? _Left : _Right;
     }
 
-    internal static std.ge* WideAllocatorConstruct(std.ge* @this)
+    internal static std.wchar_allocator* WideAllocatorConstruct(std.wchar_allocator* @this)
     {
         return @this;
     }
 
-    internal static std.gb* NarrowAllocatorConstruct(std.gb* @this)
+    internal static std.char_allocator* NarrowAllocatorConstruct(std.char_allocator* @this)
     {
         return @this;
     }
 
-    internal static void WidePairDestruct(std.hz* @this)
+    internal static void WidePairDestruct(std.wstring_pair* @this)
     {
     }
 
-    internal static void NarrowPairDestruct(std.ic* this_)
+    internal static void NarrowPairDestruct(std.string_pair* this_)
     {
     }
 
-    internal static void WideStringValDestruct(std.ie* @this)
+    internal static void WideStringValDestruct(std.wstring_val* @this)
     {
     }
 
-    internal static void NarrowStringValDestruct(std.ii* @this)
+    internal static void NarrowStringValDestruct(std.string_val* @this)
     {
     }
 
@@ -394,7 +394,7 @@ internal unsafe partial class Module1
         return _Len;
     }
 
-    internal static std.io* WrapperPairConstruct(std.io* @this, std._Zero_then_variadic_args_t __unnamed0,
+    internal static std.wrapper_pair* WrapperPairConstruct(std.wrapper_pair* @this, std._Zero_then_variadic_args_t __unnamed0,
         weldavik.bridge.archiver.details.ArchiverModuleWrapper**
             _Right)
     {
@@ -407,37 +407,37 @@ internal unsafe partial class Module1
         return 0x7FFF_FFFF_FFFF_FFFF;
     }
 
-    internal static std.ie* AddressOfWideStringVal(std.ie* _Val)
+    internal static std.wstring_val* AddressOfWideStringVal(std.wstring_val* _Val)
     {
         return _Val;
     }
 
-    internal static std.ge* ForwardWideAllocator(std.ge* _Arg)
+    internal static std.wchar_allocator* ForwardWideAllocator(std.wchar_allocator* _Arg)
     {
         return _Arg;
     }
 
-    internal static std.ii* AddressOfNarrowStringVal(std.ii* _Val)
+    internal static std.string_val* AddressOfNarrowStringVal(std.string_val* _Val)
     {
         return _Val;
     }
 
-    internal static std.gb* ForwardNarrowAllocator(std.gb* _Arg)
+    internal static std.char_allocator* ForwardNarrowAllocator(std.char_allocator* _Arg)
     {
         return _Arg;
     }
 
-    internal static weldavik.log.LoggerInterface* PointerBaseGet(std.jb* @this)
+    internal static weldavik.log.LoggerInterface* PointerBaseGet(std.logger_shared_ptr_base* @this)
     {
         return *(weldavik.log.LoggerInterface**)@this;
     }
 
-    internal static std.jd* WrapperPairGetDeleter(std.io* @this)
+    internal static std.wrapper_deleter* WrapperPairGetDeleter(std.wrapper_pair* @this)
     {
-        return (std.jd*)@this;
+        return (std.wrapper_deleter*)@this;
     }
 
-    internal static void DeleteWrapper(std.jd* @this, weldavik.bridge.archiver.details.ArchiverModuleWrapper* _Ptr)
+    internal static void DeleteWrapper(std.wrapper_deleter* @this, weldavik.bridge.archiver.details.ArchiverModuleWrapper* _Ptr)
     {
         if (_Ptr != null)
         {
@@ -445,47 +445,47 @@ internal unsafe partial class Module1
         }
     }
 
-    internal static void WideBufferDestruct(std.ie._Bxty* @this)
+    internal static void WideBufferDestruct(std.wstring_val._Bxty* @this)
     {
     }
 
-    internal static std.ge* WideAllocatorRebind(std.ge* @this, std.ge* _Al)
+    internal static std.wchar_allocator* WideAllocatorRebind(std.wchar_allocator* @this, std.wchar_allocator* _Al)
     {
         return @this;
     }
 
-    internal static ulong WideAllocatorMaxSize(std.ge* __unnamed000)
+    internal static ulong WideAllocatorMaxSize(std.wchar_allocator* __unnamed000)
     {
         return 0x7fff_ffff_ffff_ffff;
     }
 
-    internal static void NarrowBufferDestruct(std.ii._Bxty* @this)
+    internal static void NarrowBufferDestruct(std.string_val._Bxty* @this)
     {
     }
 
-    internal static std.gb* NarrowAllocatorRebind(std.gb* @this, std.gb* _Al)
+    internal static std.char_allocator* NarrowAllocatorRebind(std.char_allocator* @this, std.char_allocator* _Al)
     {
         return @this;
     }
 
-    internal static std.ge* WideStringGetAllocator(std.eg* @this)
+    internal static std.wchar_allocator* WideStringGetAllocator(std.wstring* @this)
     {
-        return (std.ge*)@this;
+        return (std.wchar_allocator*)@this;
     }
 
-    internal static std.ge* WideStringGetAllocatorConst(std.eg* this_)
+    internal static std.wchar_allocator* WideStringGetAllocatorConst(std.wstring* this_)
     {
-        return (std.ge*)this_;
+        return (std.wchar_allocator*)this_;
     }
 
-    internal static std.gb* NarrowStringGetAllocator(std.ef* @this)
+    internal static std.char_allocator* NarrowStringGetAllocator(std.@string* @this)
     {
-        return (std.gb*)@this;
+        return (std.char_allocator*)@this;
     }
 
-    internal static std.gb* NarrowStringGetAllocatorConst(std.ef* this_)
+    internal static std.char_allocator* NarrowStringGetAllocatorConst(std.@string* this_)
     {
-        return (std.gb*)this_;
+        return (std.char_allocator*)this_;
     }
 
     internal static void AssignWideChar(char* _Left, char* _Right)
@@ -494,7 +494,7 @@ internal unsafe partial class Module1
     }
 
     [SpecialName]
-    internal static std.ge* WideAllocatorConstruct(std.ge* @this, std.ge* _Al)
+    internal static std.wchar_allocator* WideAllocatorConstruct(std.wchar_allocator* @this, std.wchar_allocator* _Al)
     {
         return @this;
     }
@@ -512,7 +512,7 @@ internal unsafe partial class Module1
     }
 
     [SpecialName]
-    internal static std.gb* NarrowAllocatorConstruct(std.gb* @this, std.gb* _Al)
+    internal static std.char_allocator* NarrowAllocatorConstruct(std.char_allocator* @this, std.char_allocator* _Al)
     {
         return @this;
     }
@@ -526,7 +526,7 @@ internal unsafe partial class Module1
     /// One extra slot is added for the terminating null, then removed again, so the caller still
     /// sees the usable capacity. For example, capacity 7 gives 8 chars, which is 16 bytes.
     /// </summary>
-    internal static char* AllocateWideForCapacity(std.ge* _Al, ulong* _Capacity)
+    internal static char* AllocateWideForCapacity(std.wchar_allocator* _Al, ulong* _Capacity)
     {
         *_Capacity += 1;
         var _Size = *_Capacity;
@@ -560,7 +560,7 @@ internal unsafe partial class Module1
         return _Arg;
     }
 
-    internal static std.ge* AddressOfWideAllocator(std.ge* _Arg)
+    internal static std.wchar_allocator* AddressOfWideAllocator(std.wchar_allocator* _Arg)
     {
         return _Arg;
     }
@@ -569,7 +569,7 @@ internal unsafe partial class Module1
     /// As in the wide case, +1 leaves room for the terminator. No overflow check is needed because
     /// each char is one byte.
     /// </summary>
-    internal static sbyte* AllocateNarrowForCapacity(std.gb* _Al, ulong* _Capacity)
+    internal static sbyte* AllocateNarrowForCapacity(std.char_allocator* _Al, ulong* _Capacity)
     {
         *_Capacity += 1;
         var _Size = *_Capacity;
@@ -588,7 +588,7 @@ internal unsafe partial class Module1
         *(nint*)_Obj = *(nint*)_Right;
     }
 
-    internal static std.gb* AddressOfNarrowAllocator(std.gb* _Arg)
+    internal static std.char_allocator* AddressOfNarrowAllocator(std.char_allocator* _Arg)
     {
         return _Arg;
     }
@@ -603,51 +603,51 @@ internal unsafe partial class Module1
         *(nint*)_Obj = *(nint*)_Right;
     }
 
-    internal static std.ge* WidePairGetFirst(std.hz* @this)
+    internal static std.wchar_allocator* WidePairGetFirst(std.wstring_pair* @this)
     {
-        return (std.ge*)@this;
+        return (std.wchar_allocator*)@this;
     }
 
-    internal static std.ge* WidePairGetFirstConst(std.hz* this_)
+    internal static std.wchar_allocator* WidePairGetFirstConst(std.wstring_pair* this_)
     {
-        return (std.ge*)this_;
+        return (std.wchar_allocator*)this_;
     }
 
-    internal static void WideBufferConstruct(std.ie._Bxty* __unnamed000)
-    {
-    }
-
-    internal static void WideStringValConstruct(std.ie* @this)
+    internal static void WideBufferConstruct(std.wstring_val._Bxty* __unnamed000)
     {
     }
 
-    internal static std.gb* NarrowPairGetFirst(std.ic* @this)
-    {
-        return (std.gb*)@this;
-    }
-
-    internal static std.gb* NarrowPairGetFirstConst(std.ic* this_)
-    {
-        return (std.gb*)this_;
-    }
-
-    internal static void NarrowBufferConstruct(std.ii._Bxty* __unnamed000)
+    internal static void WideStringValConstruct(std.wstring_val* @this)
     {
     }
 
-    internal static void NarrowStringValConstruct(std.ii* @this)
+    internal static std.char_allocator* NarrowPairGetFirst(std.string_pair* @this)
+    {
+        return (std.char_allocator*)@this;
+    }
+
+    internal static std.char_allocator* NarrowPairGetFirstConst(std.string_pair* this_)
+    {
+        return (std.char_allocator*)this_;
+    }
+
+    internal static void NarrowBufferConstruct(std.string_val._Bxty* __unnamed000)
     {
     }
 
-    internal static void WideStringSwapProxy(std.eg* @this, std.eg* _Right)
+    internal static void NarrowStringValConstruct(std.string_val* @this)
     {
     }
 
-    internal static void NarrowStringSwapProxy(std.ef* @this, std.ef* _Right)
+    internal static void WideStringSwapProxy(std.wstring* @this, std.wstring* _Right)
     {
     }
 
-    internal static ulong NarrowStringMaxSize(std.ef* __unnamed000)
+    internal static void NarrowStringSwapProxy(std.@string* @this, std.@string* _Right)
+    {
+    }
+
+    internal static ulong NarrowStringMaxSize(std.@string* __unnamed000)
     {
         return 0x7fff_ffff_ffff_ffff;
     }
@@ -660,7 +660,7 @@ internal unsafe partial class Module1
     /// <summary>
     /// Unlike the capacity form, the count is used as is, with no terminator slot added.
     /// </summary>
-    internal static char* AllocateWideForCount(std.ge* _Al, ulong* _Count)
+    internal static char* AllocateWideForCount(std.wchar_allocator* _Al, ulong* _Count)
     {
         var _Size = *_Count;
         if (_Size > 0x7FFF_FFFF_FFFF_FFFF)
@@ -683,7 +683,7 @@ internal unsafe partial class Module1
         return _Arg;
     }
 
-    internal static sbyte* AllocateNarrowForCount(std.gb* _Al, ulong* _Count)
+    internal static sbyte* AllocateNarrowForCount(std.char_allocator* _Al, ulong* _Count)
     {
         var _Size = *_Count;
         void* ptr = _Size == 0 ? null : _Size >= 0x1000 ? ati(_Size) : @new(_Size);
@@ -713,7 +713,7 @@ internal unsafe partial class Module1
     {
     }
 
-    internal static ulong NarrowAllocatorMaxSize(std.gb* __unnamed000)
+    internal static ulong NarrowAllocatorMaxSize(std.char_allocator* __unnamed000)
     {
         return 0xFFFF_FFFF_FFFF_FFFF;
     }
@@ -767,7 +767,7 @@ internal unsafe partial class Module1
         throw new OutOfMemoryException("bad array new length");
     }
 
-    internal static char* WideAllocatorAllocate(std.ge* _Al, ulong _Count)
+    internal static char* WideAllocatorAllocate(std.wchar_allocator* _Al, ulong _Count)
     {
         if (_Count > 0x7FFF_FFFF_FFFF_FFFF)
         {
@@ -779,7 +779,7 @@ internal unsafe partial class Module1
         return (char*)ptr;
     }
 
-    internal static sbyte* NarrowAllocatorAllocate(std.gb* _Al, ulong _Count)
+    internal static sbyte* NarrowAllocatorAllocate(std.char_allocator* _Al, ulong _Count)
     {
         void* ptr = _Count == 0 ? null : _Count >= 0x1000 ? ati(_Count) : @new(_Count);
         return (sbyte*)ptr;

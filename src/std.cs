@@ -8,7 +8,7 @@ namespace std
     /// </summary>
     [StructLayout(LayoutKind.Sequential, Size = 32)]
     [NativeCppClass]
-    internal struct eg
+    internal struct wstring
     {
     }
 
@@ -17,7 +17,7 @@ namespace std
     /// </summary>
     [StructLayout(LayoutKind.Sequential, Size = 32)]
     [NativeCppClass]
-    internal struct ef
+    internal struct @string
     {
     }
 
@@ -26,7 +26,7 @@ namespace std
     /// </summary>
     [StructLayout(LayoutKind.Sequential, Size = 32)]
     [NativeCppClass]
-    internal struct hz
+    internal struct wstring_pair
     {
     }
 
@@ -35,7 +35,7 @@ namespace std
     /// </summary>
     [StructLayout(LayoutKind.Sequential, Size = 32)]
     [NativeCppClass]
-    internal struct ic
+    internal struct string_pair
     {
     }
 
@@ -44,7 +44,7 @@ namespace std
     /// </summary>
     [StructLayout(LayoutKind.Sequential, Size = 32)]
     [NativeCppClass]
-    internal struct ie
+    internal struct wstring_val
     {
         /// <summary>
         /// The chars in place or the pointer to them.
@@ -61,7 +61,7 @@ namespace std
     /// </summary>
     [StructLayout(LayoutKind.Sequential, Size = 32)]
     [NativeCppClass]
-    internal struct ii
+    internal struct string_val
     {
         /// <summary>
         /// The chars in place or the pointer to them.
@@ -78,7 +78,7 @@ namespace std
     /// </summary>
     [StructLayout(LayoutKind.Sequential, Size = 1)]
     [NativeCppClass]
-    internal struct ge
+    internal struct wchar_allocator
     {
     }
 
@@ -87,7 +87,7 @@ namespace std
     /// </summary>
     [StructLayout(LayoutKind.Sequential, Size = 1)]
     [NativeCppClass]
-    internal struct gb
+    internal struct char_allocator
     {
     }
 
@@ -96,7 +96,7 @@ namespace std
     /// </summary>
     [StructLayout(LayoutKind.Sequential, Size = 16)]
     [NativeCppClass]
-    internal struct gg
+    internal struct logger_shared_ptr
     {
     }
 
@@ -105,25 +105,25 @@ namespace std
     /// </summary>
     [StructLayout(LayoutKind.Sequential, Size = 16)]
     [NativeCppClass]
-    internal struct fe
+    internal struct logger_ptr
     {
     }
 
     /// <summary>
-    /// Base of the shared pointer gg.
+    /// Base of the shared pointer logger_shared_ptr.
     /// </summary>
     [StructLayout(LayoutKind.Sequential, Size = 16)]
     [NativeCppClass]
-    internal struct jb
+    internal struct logger_shared_ptr_base
     {
     }
 
     /// <summary>
-    /// Base of the shared pointer fe.
+    /// Base of the shared pointer logger_ptr.
     /// </summary>
     [StructLayout(LayoutKind.Sequential, Size = 16)]
     [NativeCppClass]
-    internal struct gj
+    internal struct logger_ptr_base
     {
     }
 
@@ -132,7 +132,7 @@ namespace std
     /// </summary>
     [StructLayout(LayoutKind.Sequential, Size = 8)]
     [NativeCppClass]
-    internal struct gh
+    internal struct wrapper_ptr
     {
     }
 
@@ -141,7 +141,7 @@ namespace std
     /// </summary>
     [StructLayout(LayoutKind.Sequential, Size = 8)]
     [NativeCppClass]
-    internal struct io
+    internal struct wrapper_pair
     {
     }
 
@@ -150,7 +150,7 @@ namespace std
     /// </summary>
     [StructLayout(LayoutKind.Sequential, Size = 1)]
     [NativeCppClass]
-    internal struct jd
+    internal struct wrapper_deleter
     {
     }
 
@@ -159,7 +159,7 @@ namespace std
     /// </summary>
     [StructLayout(LayoutKind.Sequential, Size = 16)]
     [NativeCppClass]
-    internal struct au
+    internal struct wstring_view
     {
     }
 
@@ -168,7 +168,7 @@ namespace std
     /// </summary>
     [StructLayout(LayoutKind.Sequential, Size = 16)]
     [NativeCppClass]
-    internal struct bi
+    internal struct string_view
     {
     }
 

@@ -15,10 +15,10 @@ public unsafe class LoggerTests
     [Fact]
     public void HostGivesANamedLoggerThatIsReleased()
     {
-        std.gg logger;
+        std.logger_shared_ptr logger;
         fixed (char* chars = "archiver")
         {
-            std.au name;
+            std.wstring_view name;
             *(char**)&name = chars;
             *(ulong*)((byte*)&name + 8) = 8;
             Assert.True(Module1.GetLogger(Module1.GetLogManager(), &logger, name) == &logger);
@@ -37,19 +37,19 @@ public unsafe class LoggerTests
         // The control block: the vtable, the use count at 8, the weak count at 12.
         var block = stackalloc int[4];
         *(nint**)block = vtable;
-        std.gg pointer;
+        std.logger_shared_ptr pointer;
         *(int**)((byte*)&pointer + 8) = block;
         (destroyed, freed) = (0, 0);
 
         (block[2], block[3]) = (2, 1);
         Module1.LoggerSharedPointerDestruct(&pointer);
         Assert.Equal((1, 0, 0), (block[2], destroyed, freed));
-        Module1.LoggerPointerDestruct((std.fe*)&pointer);
+        Module1.LoggerPointerDestruct((std.logger_ptr*)&pointer);
         Assert.Equal((0, 0, 1, 1), (block[2], block[3], destroyed, freed));
 
         // A weak reference left keeps the block.
         (block[2], block[3]) = (1, 2);
-        Module1.PointerBaseDestruct((std.gj*)&pointer);
+        Module1.PointerBaseDestruct((std.logger_ptr_base*)&pointer);
         Assert.Equal((1, 2, 1), (block[3], destroyed, freed));
 
         *(int**)((byte*)&pointer + 8) = null;

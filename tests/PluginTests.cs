@@ -17,7 +17,7 @@ public unsafe class PluginTests
     {
         var wrapper = (ArchiverModuleWrapper*)Module1.@new(8);
         Module1.ArchiverModuleWrapperConstruct(wrapper);
-        std.gh owner;
+        std.wrapper_ptr owner;
         Module1.WrapperPointerConstruct(&owner, wrapper);
 
         Assert.IsType<ArchiverModule>(Module1.ArchiverModuleWrapperGetModule(Module1.WrapperPointerGet(&owner)));
@@ -33,7 +33,7 @@ public unsafe class PluginTests
         Module1.arj(wrapperPointer, 0);
         Assert.Throws<InvalidOperationException>(() => Module1.GcRootGet((gi*)wrapperPointer));
 
-        std.gh owner;
+        std.wrapper_ptr owner;
         Module1.WrapperPointerConstruct(&owner, null);
         Module1.WrapperPointerDestruct(&owner);
     }

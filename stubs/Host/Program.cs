@@ -10,15 +10,15 @@ unsafe
 
     var wrapper = (weldavik.bridge.archiver.details.ArchiverModuleWrapper*)Module1.@new(8);
     Module1.ArchiverModuleWrapperConstruct(wrapper);
-    std.gh owner;
+    std.wrapper_ptr owner;
     Module1.WrapperPointerConstruct(&owner, wrapper);
     Console.WriteLine($"archiver module: {Module1.ArchiverModuleWrapperGetModule(Module1.WrapperPointerGet(&owner)).GetType()}");
     Module1.WrapperPointerDestruct(&owner);
 
-    std.gg logger;
+    std.logger_shared_ptr logger;
     fixed (char* chars = args[0])
     {
-        std.au name;
+        std.wstring_view name;
         *(char**)&name = chars;
         *(ulong*)((byte*)&name + 8) = (ulong)args[0].Length;
         Module1.GetLogger(Module1.GetLogManager(), &logger, name);
