@@ -6,7 +6,7 @@ using System.Runtime.InteropServices;
 namespace CrtImplementationDetails
 {
     /// <summary>
-    /// The start-up of the module: it holds the error-message slot (an nt) at offset 0.
+    /// The start-up of the module: it holds the error-message slot (a gcroot_string) at offset 0.
     /// </summary>
     [StructLayout(LayoutKind.Sequential, Size = 8)]
     [NativeCppClass]

@@ -6,7 +6,7 @@ using System.Runtime.InteropServices;
 /// </summary>
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]
-internal struct gi
+internal struct gcroot_module
 {
 }
 
@@ -15,7 +15,16 @@ internal struct gi
 /// </summary>
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]
-internal struct nt
+internal struct gcroot_string
+{
+}
+
+/// <summary>
+/// Tag of the placement new.
+/// </summary>
+[StructLayout(LayoutKind.Sequential, Size = 1)]
+[NativeCppClass]
+internal struct __clr_placement_new_t
 {
 }
 

@@ -12,7 +12,7 @@ internal unsafe partial class Module1
     /// <summary>
     /// Placement form: no memory is allocated, and the object is built at _Where.
     /// </summary>
-    internal static void* @new(ulong __unnamed000, void* _Where, f.__clr_placement_new_t __unnamed002)
+    internal static void* @new(ulong __unnamed000, void* _Where, __clr_placement_new_t __unnamed002)
     {
         return _Where;
     }
@@ -167,8 +167,8 @@ internal unsafe partial class Module1
     internal static weldavik.module.archiver.ArchiverModuleInterface ArchiverModuleWrapperGetModule(
         weldavik.bridge.archiver.details.ArchiverModuleWrapper* @this)
     {
-        // Works because the wrapper's only field is the handle slot, laid out the same as gi.
-        return GcRootGet((gi*)@this);
+        // Works because the wrapper's only field is the handle slot, laid out the same as gcroot_module.
+        return GcRootGet((gcroot_module*)@this);
     }
 
     internal static ulong weldavikGetNumPluginInterfaces()
@@ -177,7 +177,7 @@ internal unsafe partial class Module1
         return 1;
     }
 
-    internal static void PluginHelperDestruct(weldavik.plugin.fj* @this)
+    internal static void PluginHelperDestruct(weldavik.plugin.PluginHelper* @this)
     {
     }
 
@@ -210,7 +210,7 @@ internal unsafe partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal static weldavik.module.archiver.ArchiverModuleInterface GcRootGet(gi* @this)
+    internal static weldavik.module.archiver.ArchiverModuleInterface GcRootGet(gcroot_module* @this)
     {
         // The slot holds the raw GCHandle value; a zero or freed slot makes this cast fail.
         var gcHandle = (GCHandle)new IntPtr(*(nint*)@this);
@@ -219,7 +219,7 @@ internal unsafe partial class Module1
 
     [DebuggerStepThrough]
     [SecurityCritical]
-    internal static void GcRootFree(gi* @this)
+    internal static void GcRootFree(gcroot_module* @this)
     {
         // Freeing twice is not allowed, so the slot is zeroed afterwards to mark it empty.
         var gcHandle = (GCHandle)new IntPtr(*(nint*)@this);
@@ -227,14 +227,14 @@ internal unsafe partial class Module1
         *(nint*)@this = 0;
     }
 
-    internal static gi* GcRootConstruct(gi* @this, weldavik.module.archiver.ArchiverModuleInterface value)
+    internal static gcroot_module* GcRootConstruct(gcroot_module* @this, weldavik.module.archiver.ArchiverModuleInterface value)
     {
         var gcHandle = (nint)GCHandle.Alloc(value);
         *(void**)@this = gcHandle.ToPointer();
         return @this;
     }
 
-    internal static sbyte* CharBufferRelease(msclr.interop.details.fi* @this)
+    internal static sbyte* CharBufferRelease(msclr.interop.details.char_buffer* @this)
     {
         // Hands ownership to the caller; the buffer's destructor then deletes null and does
         // nothing.
@@ -243,18 +243,18 @@ internal unsafe partial class Module1
         return returnValue;
     }
 
-    internal static sbyte* CharBufferGet(msclr.interop.details.fi* @this)
+    internal static sbyte* CharBufferGet(msclr.interop.details.char_buffer* @this)
     {
         return *(sbyte**)@this;
     }
 
-    internal static void CharBufferDestruct(msclr.interop.details.fi* @this)
+    internal static void CharBufferDestruct(msclr.interop.details.char_buffer* @this)
     {
         // Array delete to match NewArray in CharBufferConstruct.
         DeleteArray(*(sbyte**)@this);
     }
 
-    internal static msclr.interop.details.fi* CharBufferConstruct(msclr.interop.details.fi* @this, ulong _size)
+    internal static msclr.interop.details.char_buffer* CharBufferConstruct(msclr.interop.details.char_buffer* @this, ulong _size)
     {
         *(sbyte**)@this = (sbyte*)NewArray(_size);
         return @this;
@@ -325,14 +325,14 @@ internal unsafe partial class Module1
     /// </summary>
     internal static void arj(weldavik.bridge.archiver.details.ArchiverModuleWrapper* @this, int flags)
     {
-        GcRootFree((gi*)@this);
+        GcRootFree((gcroot_module*)@this);
         if ((flags & 1) != 0)
         {
             delete(@this, 8);
         }
     }
 
-    internal static int PluginHelperGetVersion(weldavik.plugin.fj* __unnamed000)
+    internal static int PluginHelperGetVersion(weldavik.plugin.PluginHelper* __unnamed000)
     {
         return 1;
     }
@@ -929,7 +929,7 @@ internal unsafe partial class Module1
     internal static void InitializeDefaultDomain(LanguageSupport* _support)
     {
         // The message is set before each step, so a failure reports the stage that was running.
-        SetErrorMessage((nt*)_support, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
+        SetErrorMessage((gcroot_string*)_support, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
         atz();
     }
 
@@ -940,7 +940,7 @@ internal unsafe partial class Module1
     [SecurityCritical]
     internal static void aun(LanguageSupport* _support)
     {
-        SetErrorMessage((nt*)_support, "The C++ module failed to load during vtable initialization.\n");
+        SetErrorMessage((gcroot_string*)_support, "The C++ module failed to load during vtable initialization.\n");
         vtableInitProgress = Progress.Started;
         // Managed code has no vtables to fix up.
         vtableInitProgress = Progress.Finished;
@@ -955,7 +955,7 @@ internal unsafe partial class Module1
         }
         else
         {
-            SetErrorMessage((nt*)_support, "The C++ module failed to load during native initialization.\n");
+            SetErrorMessage((gcroot_string*)_support, "The C++ module failed to load during native initialization.\n");
             nativeInitProgress = Progress.Started;
             if (!__scrt_is_safe_for_managed_code())
             {
@@ -978,7 +978,7 @@ internal unsafe partial class Module1
 
             nativeInitProgress = Progress.Finished;
 
-            SetErrorMessage((nt*)_support, "The C++ module failed to load during process initialization.\n");
+            SetErrorMessage((gcroot_string*)_support, "The C++ module failed to load during process initialization.\n");
             perProcessInitProgress = Progress.Started;
             if (atv() && !agd)
             {
@@ -989,7 +989,7 @@ internal unsafe partial class Module1
             perProcessInitProgress = Progress.Finished;
         }
 
-        SetErrorMessage((nt*)_support, "The C++ module failed to load during appdomain initialization.\n");
+        SetErrorMessage((gcroot_string*)_support, "The C++ module failed to load during appdomain initialization.\n");
         perAppDomainInitProgress = Progress.Started;
         RunInitializers(perAppDomainInitializers);
         perAppDomainInitProgress = Progress.Finished;
@@ -1047,7 +1047,7 @@ internal unsafe partial class Module1
     [SecurityCritical]
     internal static void RegisterUnloadEvents(LanguageSupport* _support)
     {
-        SetErrorMessage((nt*)_support, "The C++ module failed to load during registration for the unload events.\n");
+        SetErrorMessage((gcroot_string*)_support, "The C++ module failed to load during registration for the unload events.\n");
         RegisterModuleUninitializer(new EventHandler(DomainUnload));
     }
 
@@ -1175,14 +1175,14 @@ internal unsafe partial class Module1
     [SecurityCritical]
     internal static LanguageSupport* LanguageSupportConstruct(LanguageSupport* __llPtr_)
     {
-        AllocErrorMessage((nt*)__llPtr_);
+        AllocErrorMessage((gcroot_string*)__llPtr_);
         return __llPtr_;
     }
 
     [SecurityCritical]
     internal static void LanguageSupportDestruct(LanguageSupport* __llPtr_)
     {
-        FreeErrorMessage((nt*)__llPtr_);
+        FreeErrorMessage((gcroot_string*)__llPtr_);
     }
 
     /// <summary>
@@ -1216,7 +1216,7 @@ internal unsafe partial class Module1
         RuntimeHelpers.PrepareConstrainedRegions();
         try
         {
-            SetErrorMessage((nt*)_support, "The C++ module failed to load.\n");
+            SetErrorMessage((gcroot_string*)_support, "The C++ module failed to load.\n");
             RuntimeHelpers.PrepareConstrainedRegions();
             try
             {
@@ -1238,7 +1238,7 @@ internal unsafe partial class Module1
 
             // The message in effect when the failure occurred names the start-up stage that
             // failed.
-            ThrowModuleLoadException(GetErrorMessage((nt*)_support), exception);
+            ThrowModuleLoadException(GetErrorMessage((gcroot_string*)_support), exception);
         }
         catch
         {
@@ -1247,13 +1247,13 @@ internal unsafe partial class Module1
                 CleanupOnLoadFailure(_support, null);
             }
 
-            ThrowModuleLoadException(GetErrorMessage((nt*)_support), null);
+            ThrowModuleLoadException(GetErrorMessage((gcroot_string*)_support), null);
         }
 #pragma warning restore 420
     }
 
     [SecuritySafeCritical]
-    internal static string GetErrorMessage(nt* @value)
+    internal static string GetErrorMessage(gcroot_string* @value)
     {
         // The slot holds a GCHandle made by AllocErrorMessage; it must be allocated before this is
         // called.
@@ -1263,7 +1263,7 @@ internal unsafe partial class Module1
 
     [DebuggerStepThrough]
     [SecurityCritical]
-    internal static nt* SetErrorMessage(nt* @value, string messageText)
+    internal static gcroot_string* SetErrorMessage(gcroot_string* @value, string messageText)
     {
         var gcHandle = (GCHandle)new IntPtr(*(nint*)@value);
         gcHandle.Target = messageText;
@@ -1272,7 +1272,7 @@ internal unsafe partial class Module1
 
     [DebuggerStepThrough]
     [SecurityCritical]
-    internal static void FreeErrorMessage(nt* @value)
+    internal static void FreeErrorMessage(gcroot_string* @value)
     {
         var gcHandle = (GCHandle)new IntPtr(*(nint*)@value);
         gcHandle.Free();
@@ -1281,7 +1281,7 @@ internal unsafe partial class Module1
     
     [SecuritySafeCritical]
     [DebuggerStepThrough]
-    internal static nt* AllocErrorMessage(nt* @value)
+    internal static gcroot_string* AllocErrorMessage(gcroot_string* @value)
     {
         // The handle starts out with a null target. SetErrorMessage later replaces the target, so
         // the handle itself never has to change.

@@ -26,7 +26,7 @@ namespace weldavik.plugin
     /// </summary>
     [StructLayout(LayoutKind.Sequential, Size = 8)]
     [NativeCppClass]
-    internal struct fj
+    internal struct PluginHelper
     {
     }
 }

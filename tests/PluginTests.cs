@@ -31,7 +31,7 @@ public unsafe class PluginTests
         var wrapperPointer = Module1.ArchiverModuleWrapperConstruct(&wrapper);
         // Without bit 0 the wrapper is destroyed but not deleted: it lives on the stack here.
         Module1.arj(wrapperPointer, 0);
-        Assert.Throws<InvalidOperationException>(() => Module1.GcRootGet((gi*)wrapperPointer));
+        Assert.Throws<InvalidOperationException>(() => Module1.GcRootGet((gcroot_module*)wrapperPointer));
 
         std.wrapper_ptr owner;
         Module1.WrapperPointerConstruct(&owner, null);

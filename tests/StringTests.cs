@@ -79,7 +79,7 @@ public unsafe class StringTests
     [Fact]
     public void ReleasedCharBufferIsNotFreedByItsDestructor()
     {
-        msclr.interop.details.fi buffer;
+        msclr.interop.details.char_buffer buffer;
         Module1.CharBufferConstruct(&buffer, 16);
         var chars = Module1.CharBufferGet(&buffer);
         *chars = 42;
