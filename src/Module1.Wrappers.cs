@@ -76,14 +76,14 @@ internal unsafe partial class Module1
 
     internal static std.filesystem.path* PathCopy(std.filesystem.path* @this, std.filesystem.path* __unnamed000)
     {
-        blg((std.wstring*)@this, (std.wstring*)__unnamed000);
+        WideStringCopy((std.wstring*)@this, (std.wstring*)__unnamed000);
         return @this;
     }
 
     [SpecialName]
     internal static std.filesystem.path* PathAssign(std.filesystem.path* @this, std.filesystem.path* _Source)
     {
-        apa((std.wstring*)@this, (std.wstring*)_Source);
+        WideStringAssign((std.wstring*)@this, (std.wstring*)_Source);
         return @this;
     }
 
@@ -91,10 +91,10 @@ internal unsafe partial class Module1
     /// Copy-constructs a wide string at @this: an empty one in place, then assigned, so that a heap
     /// buffer is taken only when the text does not fit in place.
     /// </summary>
-    internal static void blg(std.wstring* @this, std.wstring* _Right)
+    internal static void WideStringCopy(std.wstring* @this, std.wstring* _Right)
     {
         *(ulong*)((byte*)@this + 24) = 7;
-        apa(@this, _Right);
+        WideStringAssign(@this, _Right);
     }
 
     /// <summary>
@@ -102,7 +102,7 @@ internal unsafe partial class Module1
     /// new one of capacity length | 7 and frees the old heap buffer. Bytes 0-15 hold the chars in place
     /// while the capacity is under 8, else the pointer to them; 16 is the size and 24 the capacity.
     /// </summary>
-    internal static void apa(std.wstring* @this, std.wstring* _Right)
+    internal static void WideStringAssign(std.wstring* @this, std.wstring* _Right)
     {
         var _Length = *(ulong*)((byte*)_Right + 16);
         var _Capacity = (ulong*)((byte*)@this + 24);
@@ -138,7 +138,7 @@ internal unsafe partial class Module1
 
     internal static void LoggerPointerDestruct(std.logger_ptr* @this)
     {
-        aqg((std.logger_ptr_base*)@this);
+        PointerBaseRelease((std.logger_ptr_base*)@this);
     }
 
     /// <summary>
@@ -262,7 +262,7 @@ internal unsafe partial class Module1
 
     internal static void LoggerSharedPointerDestruct(std.logger_shared_ptr* @this)
     {
-        aqd((std.logger_shared_ptr_base*)@this);
+        PointerBaseRelease((std.logger_shared_ptr_base*)@this);
     }
 
     /// <summary>
@@ -270,7 +270,7 @@ internal unsafe partial class Module1
     /// weak count at 12. The last use destroys the object through the block's first virtual
     /// function; the last weak reference then frees the block through its second.
     /// </summary>
-    internal static void aqd(std.logger_shared_ptr_base* @this)
+    internal static void PointerBaseRelease(std.logger_shared_ptr_base* @this)
     {
         var _Rep = *(byte**)((byte*)@this + 8);
         if (_Rep == null)
@@ -289,14 +289,14 @@ internal unsafe partial class Module1
         }
     }
 
-    internal static void aqg(std.logger_ptr_base* @this)
+    internal static void PointerBaseRelease(std.logger_ptr_base* @this)
     {
-        aqd((std.logger_shared_ptr_base*)@this);
+        PointerBaseRelease((std.logger_shared_ptr_base*)@this);
     }
 
     internal static void PointerBaseDestruct(std.logger_ptr_base* @this)
     {
-        aqg(@this);
+        PointerBaseRelease(@this);
     }
 
     internal static weldavik.bridge.archiver.details.ArchiverModuleWrapper* WrapperPointerGet(std.wrapper_ptr* @this)
@@ -315,7 +315,7 @@ internal unsafe partial class Module1
         // An empty pointer, for example after a release, owns nothing and must not be deleted.
         if (ptr != null)
         {
-            arj(ptr, 1);
+            ArchiverModuleWrapperDestruct(ptr, 1);
         }
     }
 
@@ -323,7 +323,8 @@ internal unsafe partial class Module1
     /// The wrapper's deleting destructor: frees its module's handle, then, when bit 0 of the flags is
     /// set, the wrapper itself.
     /// </summary>
-    internal static void arj(weldavik.bridge.archiver.details.ArchiverModuleWrapper* @this, int flags)
+    internal static void ArchiverModuleWrapperDestruct(weldavik.bridge.archiver.details.ArchiverModuleWrapper* @this,
+        int flags)
     {
         GcRootFree((gcroot_module*)@this);
         if ((flags & 1) != 0)
@@ -441,7 +442,7 @@ internal unsafe partial class Module1
     {
         if (_Ptr != null)
         {
-            arj(_Ptr, 1);
+            ArchiverModuleWrapperDestruct(_Ptr, 1);
         }
     }
 
@@ -533,13 +534,13 @@ internal unsafe partial class Module1
         // Checked before doubling, because a larger count times 2 would wrap past 64 bits.
         if (_Size > 0x7FFF_FFFF_FFFF_FFFF)
         {
-            akb();
+            ThrowBadArrayNewLength();
         }
 
         var _Bytes = _Size * 2;
-        // Blocks of 4096 bytes or more go through ati and all others through @new, so each block
-        // must be freed by the matching path. A zero size gives null.
-        void* ptr = _Bytes == 0 ? null : _Bytes >= 0x1000 ? ati(_Bytes) : @new(_Bytes);
+        // Blocks of 4096 bytes or more go through AllocateLargeBlock and all others through @new, so
+        // each block must be freed by the matching path. A zero size gives null.
+        void* ptr = _Bytes == 0 ? null : _Bytes >= 0x1000 ? AllocateLargeBlock(_Bytes) : @new(_Bytes);
         *_Capacity -= 1;
         return (char*)ptr;
     }
@@ -573,7 +574,7 @@ internal unsafe partial class Module1
     {
         *_Capacity += 1;
         var _Size = *_Capacity;
-        void* ptr = _Size == 0 ? null : _Size >= 0x1000 ? ati(_Size) : @new(_Size);
+        void* ptr = _Size == 0 ? null : _Size >= 0x1000 ? AllocateLargeBlock(_Size) : @new(_Size);
         *_Capacity -= 1;
         return (sbyte*)ptr;
     }
@@ -665,11 +666,11 @@ internal unsafe partial class Module1
         var _Size = *_Count;
         if (_Size > 0x7FFF_FFFF_FFFF_FFFF)
         {
-            akb();
+            ThrowBadArrayNewLength();
         }
 
         var _Bytes = _Size * 2;
-        void* ptr = _Bytes == 0 ? null : _Bytes >= 0x1000 ? ati(_Bytes) : @new(_Bytes);
+        void* ptr = _Bytes == 0 ? null : _Bytes >= 0x1000 ? AllocateLargeBlock(_Bytes) : @new(_Bytes);
         return (char*)ptr;
     }
 
@@ -686,7 +687,7 @@ internal unsafe partial class Module1
     internal static sbyte* AllocateNarrowForCount(std.char_allocator* _Al, ulong* _Count)
     {
         var _Size = *_Count;
-        void* ptr = _Size == 0 ? null : _Size >= 0x1000 ? ati(_Size) : @new(_Size);
+        void* ptr = _Size == 0 ? null : _Size >= 0x1000 ? AllocateLargeBlock(_Size) : @new(_Size);
         return (sbyte*)ptr;
     }
 
@@ -720,9 +721,9 @@ internal unsafe partial class Module1
 
     internal static void* Allocate(ulong _Bytes)
     {
-        // Same size split as the allocators: 0 gives null, 4096 or more uses ati, and anything
+        // Same size split as the allocators: 0 gives null, 4096 or more uses AllocateLargeBlock, and anything
         // smaller uses @new.
-        return _Bytes == 0 ? null : _Bytes >= 0x1000 ? ati(_Bytes) : @new(_Bytes);
+        return _Bytes == 0 ? null : _Bytes >= 0x1000 ? AllocateLargeBlock(_Bytes) : @new(_Bytes);
     }
 
     /// <summary>
@@ -732,7 +733,7 @@ internal unsafe partial class Module1
     {
         if (_Bytes >= 0x1000)
         {
-            // ati keeps the block's own pointer just before the aligned one.
+            // AllocateLargeBlock keeps the block's own pointer just before the aligned one.
             _Bytes += 39;
             _Ptr = ((void**)_Ptr)[-1];
         }
@@ -744,12 +745,12 @@ internal unsafe partial class Module1
     /// Allocates a big block aligned to 32 bytes, with the block's own pointer stored in the 8 bytes
     /// before the returned one: 39 extra bytes leave room for both.
     /// </summary>
-    internal static void* ati(ulong _Bytes)
+    internal static void* AllocateLargeBlock(ulong _Bytes)
     {
         var _Block_size = _Bytes + 39;
         if (_Block_size <= _Bytes)
         {
-            akb();
+            ThrowBadArrayNewLength();
         }
 
         var _Holder = (ulong)@new(_Block_size);
@@ -762,7 +763,7 @@ internal unsafe partial class Module1
     /// The allocators' length error: the byte size would pass 64 bits. Native exceptions cannot
     /// cross managed frames here, so it is a managed one.
     /// </summary>
-    internal static void akb()
+    internal static void ThrowBadArrayNewLength()
     {
         throw new OutOfMemoryException("bad array new length");
     }
@@ -771,17 +772,17 @@ internal unsafe partial class Module1
     {
         if (_Count > 0x7FFF_FFFF_FFFF_FFFF)
         {
-            akb();
+            ThrowBadArrayNewLength();
         }
 
         var _Bytes = _Count * 2;
-        void* ptr = _Bytes == 0 ? null : _Bytes >= 0x1000 ? ati(_Bytes) : @new(_Bytes);
+        void* ptr = _Bytes == 0 ? null : _Bytes >= 0x1000 ? AllocateLargeBlock(_Bytes) : @new(_Bytes);
         return (char*)ptr;
     }
 
     internal static sbyte* NarrowAllocatorAllocate(std.char_allocator* _Al, ulong _Count)
     {
-        void* ptr = _Count == 0 ? null : _Count >= 0x1000 ? ati(_Count) : @new(_Count);
+        void* ptr = _Count == 0 ? null : _Count >= 0x1000 ? AllocateLargeBlock(_Count) : @new(_Count);
         return (sbyte*)ptr;
     }
 
@@ -792,7 +793,7 @@ internal unsafe partial class Module1
     {
         if (_Count > 0x7FFF_FFFF_FFFF_FFFF)
         {
-            akb();
+            ThrowBadArrayNewLength();
         }
 
         return _Count * 2;
@@ -878,8 +879,8 @@ internal unsafe partial class Module1
 #pragma warning disable 420
         // Native start-up is still needed if either branch reports that its initialisation has not
         // yet finished.
-        var result = (atv() && !agd) ||
-            (atw() && !agj && __scrt_current_native_startup_state == __scrt_native_startup_state.uninitialized);
+        var result = (HasPerProcessInitializers() && !agd) ||
+            (HasNativeInitializers() && !agj && __scrt_current_native_startup_state == __scrt_native_startup_state.uninitialized);
 #pragma warning restore 420
         return result;
     }
@@ -930,7 +931,7 @@ internal unsafe partial class Module1
     {
         // The message is set before each step, so a failure reports the stage that was running.
         SetErrorMessage((gcroot_string*)_support, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
-        atz();
+        RunDefaultDomainCallback();
     }
 
     /// <summary>
@@ -938,7 +939,7 @@ internal unsafe partial class Module1
     /// stage that was running, and marks its progress Started, then Finished.
     /// </summary>
     [SecurityCritical]
-    internal static void aun(LanguageSupport* _support)
+    internal static void RunStartupStages(LanguageSupport* _support)
     {
         SetErrorMessage((gcroot_string*)_support, "The C++ module failed to load during vtable initialization.\n");
         vtableInitProgress = Progress.Started;
@@ -962,7 +963,7 @@ internal unsafe partial class Module1
                 throw new InvalidOperationException("Managed code cannot start while the loader lock is held.");
             }
 
-            if (atw() && !agj && __scrt_current_native_startup_state == __scrt_native_startup_state.uninitialized)
+            if (HasNativeInitializers() && !agj && __scrt_current_native_startup_state == __scrt_native_startup_state.uninitialized)
             {
                 __scrt_current_native_startup_state = __scrt_native_startup_state.initializing;
                 foreach (var initializer in nativeInitializers)
@@ -980,7 +981,7 @@ internal unsafe partial class Module1
 
             SetErrorMessage((gcroot_string*)_support, "The C++ module failed to load during process initialization.\n");
             perProcessInitProgress = Progress.Started;
-            if (atv() && !agd)
+            if (HasPerProcessInitializers() && !agd)
             {
                 RunInitializers(perProcessInitializers);
                 agd = true;
@@ -1013,13 +1014,13 @@ internal unsafe partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool atw()
+    internal static bool HasNativeInitializers()
     {
         return nativeInitializers.Length != 0;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool atv()
+    internal static bool HasPerProcessInitializers()
     {
         return perProcessInitializers.Length != 0;
     }
@@ -1029,16 +1030,16 @@ internal unsafe partial class Module1
     /// runs here.
     /// </summary>
     [SecuritySafeCritical]
-    internal static void atz()
+    internal static void RunDefaultDomainCallback()
     {
         DefaultDomainCookieCallback(null);
     }
 
     /// <summary>
-    /// Runs the default domain's exit work there, as atz runs its start work.
+    /// Runs the default domain's exit work there, as RunDefaultDomainCallback runs its start work.
     /// </summary>
     [SecurityCritical]
-    internal static void auq()
+    internal static void RunDefaultDomainExitCallback()
     {
         ExitCallbackDefaultDomain(null);
     }
@@ -1138,7 +1139,7 @@ internal unsafe partial class Module1
             RunExitCallbacks();
             if (lastDecrement)
             {
-                auq();
+                RunDefaultDomainExitCallback();
             }
         }
 #pragma warning restore 420
@@ -1158,7 +1159,7 @@ internal unsafe partial class Module1
             RunExitCallbacks();
             if (lastDecrement)
             {
-                auq();
+                RunDefaultDomainExitCallback();
             }
 #pragma warning restore 420
         }
@@ -1227,7 +1228,7 @@ internal unsafe partial class Module1
                 doEnterCriticalRegion = true;
             }
 
-            aun(_support);
+            RunStartupStages(_support);
         }
         catch (Exception exception)
         {
@@ -1308,14 +1309,14 @@ internal unsafe partial class Module1
     internal static void SetLockObject(object value)
     {
         lockHandle = null;
-        avc(value);
+        StoreLockObject(value);
     }
     
     /// <summary>
     /// Keeps the lock object in lockHandle's GCHandle, allocating one when there is none.
     /// </summary>
     [SecurityCritical]
-    internal static void avc(object value)
+    internal static void StoreLockObject(object value)
     {
         if (lockHandle == null)
         {
@@ -1332,14 +1333,14 @@ internal unsafe partial class Module1
     /// The lock object, or null when there is none.
     /// </summary>
     [SecurityCritical]
-    internal static object avd()
+    internal static object GetLockObject()
     {
         var gcHandle = GetLockObjectHandle();
         return gcHandle == null ? null : ((GCHandle)gcHandle).Target;
     }
 
     [SecurityCritical]
-    internal static void ave()
+    internal static void FreeLockObject()
     {
         ((GCHandle)GetLockObjectHandle()).Free();
         lockHandle = null;
@@ -1350,7 +1351,7 @@ internal unsafe partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool IsLockInitialized()
     {
-        return avd() != null;
+        return GetLockObject() != null;
     }
 
     [SecurityCritical]
@@ -1375,7 +1376,7 @@ internal unsafe partial class Module1
         lockRefCount--;
         if (lockRefCount == 0)
         {
-            ave();
+            FreeLockObject();
         }
     }
     
@@ -1383,14 +1384,14 @@ internal unsafe partial class Module1
     [DebuggerStepThrough]
     internal static void EnterLock()
     {
-        Monitor.Enter(avd());
+        Monitor.Enter(GetLockObject());
     }
     
     [SecurityCritical]
     [DebuggerStepThrough]
     internal static void ExitLock()
     {
-        Monitor.Exit(avd());
+        Monitor.Exit(GetLockObject());
     }
     
     [SecurityCritical]

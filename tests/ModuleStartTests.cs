@@ -98,10 +98,10 @@ public unsafe class ModuleStartTests
 
         // The lock object is made on the first reference and dropped at the last.
         Assert.True(Module1.InitializeLock());
-        var lockObject = Module1.avd();
+        var lockObject = Module1.GetLockObject();
         Module1.AddLockRef();
         Module1.TerminateLock();
-        Assert.Same(lockObject, Module1.avd());
+        Assert.Same(lockObject, Module1.GetLockObject());
         Module1.TerminateLock();
         Assert.False(Module1.IsLockInitialized());
 

@@ -30,7 +30,7 @@ public unsafe class PluginTests
         ArchiverModuleWrapper wrapper;
         var wrapperPointer = Module1.ArchiverModuleWrapperConstruct(&wrapper);
         // Without bit 0 the wrapper is destroyed but not deleted: it lives on the stack here.
-        Module1.arj(wrapperPointer, 0);
+        Module1.ArchiverModuleWrapperDestruct(wrapperPointer, 0);
         Assert.Throws<InvalidOperationException>(() => Module1.GcRootGet((gcroot_module*)wrapperPointer));
 
         std.wrapper_ptr owner;
