@@ -879,8 +879,9 @@ internal unsafe partial class Module1
 #pragma warning disable 420
         // Native start-up is still needed if either branch reports that its initialisation has not
         // yet finished.
-        var result = (HasPerProcessInitializers() && !agd) ||
-            (HasNativeInitializers() && !agj && __scrt_current_native_startup_state == __scrt_native_startup_state.uninitialized);
+        var result = (HasPerProcessInitializers() && !perProcessInitialized) ||
+            (HasNativeInitializers() && !nativeInitialized &&
+                __scrt_current_native_startup_state == __scrt_native_startup_state.uninitialized);
 #pragma warning restore 420
         return result;
     }
@@ -888,7 +889,7 @@ internal unsafe partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool GetNativeInitializedFlag()
     {
-        return agb;
+        return nativeInitializedFlag;
     }
 
     internal static void ResetModuleInitialized()
@@ -963,7 +964,8 @@ internal unsafe partial class Module1
                 throw new InvalidOperationException("Managed code cannot start while the loader lock is held.");
             }
 
-            if (HasNativeInitializers() && !agj && __scrt_current_native_startup_state == __scrt_native_startup_state.uninitialized)
+            if (HasNativeInitializers() && !nativeInitialized &&
+                __scrt_current_native_startup_state == __scrt_native_startup_state.uninitialized)
             {
                 __scrt_current_native_startup_state = __scrt_native_startup_state.initializing;
                 foreach (var initializer in nativeInitializers)
@@ -972,19 +974,19 @@ internal unsafe partial class Module1
                 }
 
                 __scrt_current_native_startup_state = __scrt_native_startup_state.initialized;
-                agj = true;
-                agg = true;
-                agb = true;
+                nativeInitialized = true;
+                nativeInitializedByModule = true;
+                nativeInitializedFlag = true;
             }
 
             nativeInitProgress = Progress.Finished;
 
             SetErrorMessage((gcroot_string*)_support, "The C++ module failed to load during process initialization.\n");
             perProcessInitProgress = Progress.Started;
-            if (HasPerProcessInitializers() && !agd)
+            if (HasPerProcessInitializers() && !perProcessInitialized)
             {
                 RunInitializers(perProcessInitializers);
-                agd = true;
+                perProcessInitialized = true;
             }
 
             perProcessInitProgress = Progress.Finished;
@@ -1067,7 +1069,7 @@ internal unsafe partial class Module1
     [SecurityCritical]
     internal static void _exit_callback()
     {
-        RunAtExitList(ref aid, ref aih, ref aie);
+        RunAtExitList(ref __onexitbegin_m, ref __onexitend_m, ref __exit_list_size_m);
     }
 
     /// <summary>
@@ -1111,15 +1113,15 @@ internal unsafe partial class Module1
         // Exit callbacks run first. The native runtime is shut down only if it was started through
         // this path, and the state is reset so a later start can run again.
         _exit_callback();
-        agd = false;
-        if (agg)
+        perProcessInitialized = false;
+        if (nativeInitializedByModule)
         {
             _cexit();
             __scrt_current_native_startup_state = __scrt_native_startup_state.uninitialized;
-            agg = false;
+            nativeInitializedByModule = false;
         }
 
-        agj = false;
+        nativeInitialized = false;
 #pragma warning restore 420
         return 0;
     }
@@ -1135,7 +1137,7 @@ internal unsafe partial class Module1
         if (moduleInitialized != 0 && Interlocked.Exchange(ref moduleUninitialized, 1) == 0)
         {
             // Only the last user to decrement also runs the final process-wide teardown.
-            bool lastDecrement = Interlocked.Decrement(ref age) == 0;
+            bool lastDecrement = Interlocked.Decrement(ref startedModuleCount) == 0;
             RunExitCallbacks();
             if (lastDecrement)
             {
@@ -1155,7 +1157,7 @@ internal unsafe partial class Module1
         try
         {
 #pragma warning disable 420
-            bool lastDecrement = Interlocked.Decrement(ref age) == 0;
+            bool lastDecrement = Interlocked.Decrement(ref startedModuleCount) == 0;
             RunExitCallbacks();
             if (lastDecrement)
             {
@@ -1224,7 +1226,7 @@ internal unsafe partial class Module1
             }
             finally
             {
-                Interlocked.Increment(ref age);
+                Interlocked.Increment(ref startedModuleCount);
                 doEnterCriticalRegion = true;
             }
 
@@ -1452,9 +1454,9 @@ internal unsafe partial class Module1
             // 256 bytes holds 32 pointer-sized entries, which matches the size of 32 set below.
             // The list starts empty, with end equal to begin.
             IntPtr initialAtExits = Marshal.AllocHGlobal(256);
-            aid = (delegate*<void>*)EncodePointer(initialAtExits.ToPointer());
-            aih = aid;
-            aie = 32;
+            __onexitbegin_m = (delegate*<void>*)EncodePointer(initialAtExits.ToPointer());
+            __onexitend_m = __onexitbegin_m;
+            __exit_list_size_m = 32;
             returnValue = 1;
         }
 

@@ -49,43 +49,43 @@ internal unsafe partial class Module1
     /// The per-process stage has run.
     /// </summary>
     [FixedAddressValueType]
-    internal static bool agd;
+    internal static bool perProcessInitialized;
 
     /// <summary>
     /// The native stage has run.
     /// </summary>
     [FixedAddressValueType]
-    internal static bool agj;
+    internal static bool nativeInitialized;
 
     /// <summary>
     /// The native stage was run by this module's start, so its exit work is this module's too.
     /// </summary>
     [FixedAddressValueType]
-    internal static bool agg;
+    internal static bool nativeInitializedByModule;
 
     /// <summary>
     /// The native start-up has completed.
     /// </summary>
     [FixedAddressValueType]
-    internal static bool agb;
+    internal static bool nativeInitializedFlag;
 
     /// <summary>
     /// The started modules that share the process-wide state.
     /// </summary>
     [FixedAddressValueType]
-    internal static volatile int age;
+    internal static volatile int startedModuleCount;
 
     /// <summary>
     /// The process at-exit list: begin and end stored encoded, as the app-domain list is.
     /// </summary>
     [FixedAddressValueType]
-    internal static delegate*<void>* aid;
+    internal static delegate*<void>* __onexitbegin_m;
 
     [FixedAddressValueType]
-    internal static delegate*<void>* aih;
+    internal static delegate*<void>* __onexitend_m;
 
     [FixedAddressValueType]
-    internal static ulong aie;
+    internal static ulong __exit_list_size_m;
 
     [FixedAddressValueType]
     internal static volatile __scrt_native_startup_state __scrt_current_native_startup_state;

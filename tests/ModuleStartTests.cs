@@ -56,8 +56,9 @@ public unsafe class ModuleStartTests
         Assert.Equal(new[] { Progress.Finished, Progress.Finished, Progress.Finished, Progress.Finished },
             new[] { Module1.vtableInitProgress, Module1.nativeInitProgress, Module1.perProcessInitProgress, Module1.perAppDomainInitProgress });
         Assert.True(Module1.GetNativeInitializedFlag());
-        Assert.Equal((32UL, 32UL), (Module1.aie, Module1.__exit_list_size_app_domain));
-        Assert.True(Module1.aid == Module1.aih && Module1.__onexitbegin_app_domain == Module1.__onexitend_app_domain);
+        Assert.Equal((32UL, 32UL), (Module1.__exit_list_size_m, Module1.__exit_list_size_app_domain));
+        Assert.True(Module1.__onexitbegin_m == Module1.__onexitend_m &&
+            Module1.__onexitbegin_app_domain == Module1.__onexitend_app_domain);
         Assert.True(Module1.IsLockInitialized());
     }
 
@@ -87,13 +88,13 @@ public unsafe class ModuleStartTests
         calls.Clear();
         Append(ref Module1.__onexitend_app_domain, &First);
         Append(ref Module1.__onexitend_app_domain, &Second);
-        Append(ref Module1.aih, &Third);
+        Append(ref Module1.__onexitend_m, &Third);
 
         Module1.DomainUnload(null, EventArgs.Empty);
         Module1.DomainUnload(null, EventArgs.Empty);
 
         Assert.Equal(new[] { 2, 1, 3 }, calls);
-        Assert.Equal((0UL, 0UL), (Module1.aie, Module1.__exit_list_size_app_domain));
+        Assert.Equal((0UL, 0UL), (Module1.__exit_list_size_m, Module1.__exit_list_size_app_domain));
         Assert.False(Module1.TryEnterLock());
 
         // The lock object is made on the first reference and dropped at the last.
