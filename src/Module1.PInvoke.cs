@@ -10,18 +10,18 @@ internal unsafe partial class Module1
     /// </summary>
     [DllImport("bridge_native", EntryPoint = "GetLocaleConversion", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
-    internal static extern _Cvtvec* GetLocaleConversion(std._Locinfo* arg1, _Cvtvec* arg2);
+    internal static extern _Cvtvec* GetLocaleConversion(std._Locinfo* locinfo, _Cvtvec* conversion);
 
     /// <summary>
     /// Returns a pointer into locale data that the locale info owns, so callers must not free it.
     /// </summary>
     [DllImport("bridge_native", EntryPoint = "GetLocaleDayNames", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
-    internal static extern ushort* GetLocaleDayNames(std._Locinfo* arg1);
+    internal static extern ushort* GetLocaleDayNames(std._Locinfo* locinfo);
 
     [DllImport("bridge_native", EntryPoint = "GetLocaleMonthNames", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
-    internal static extern ushort* GetLocaleMonthNames(std._Locinfo* arg1);
+    internal static extern ushort* GetLocaleMonthNames(std._Locinfo* locinfo);
 
     /// <summary>
     /// The signature follows the Win32 conversion call: code page, flags, source and length,
@@ -29,15 +29,15 @@ internal unsafe partial class Module1
     /// </summary>
     [DllImport("bridge_native", EntryPoint = "WideCharToMultiByte", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
-    internal static extern int WideCharToMultiByte(uint arg1, uint arg2, char* arg3, int arg4, sbyte* arg5,
-        int arg6, sbyte* arg7, int* arg8);
+    internal static extern int WideCharToMultiByte(uint codePage, uint flags, char* source, int sourceLength,
+        sbyte* destination, int destinationSize, sbyte* defaultChar, int* usedDefaultChar);
 
     /// <summary>
     /// This does not return; control leaves through the native exception machinery.
     /// </summary>
     [DllImport("bridge_native", EntryPoint = "_CxxThrowException", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
-    internal static extern void _CxxThrowException(void* arg1, _s__ThrowInfo* arg2);
+    internal static extern void _CxxThrowException(void* exception, _s__ThrowInfo* throwInfo);
 
     /// <summary>
     /// This is array new; its result must be released with DeleteArray, not with delete.
@@ -52,8 +52,8 @@ internal unsafe partial class Module1
     /// </summary>
     [DllImport("bridge_native", EntryPoint = "GetLogger", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
-    internal static extern std.logger_shared_ptr* GetLogger(weldavik.log.LogManager* __points_to_param_1, std.logger_shared_ptr* __return_buffer_param_2,
-        std.wstring_view arg3);
+    internal static extern std.logger_shared_ptr* GetLogger(weldavik.log.LogManager* manager, std.logger_shared_ptr* returnBuffer,
+        std.wstring_view name);
 
     /// <summary>
     /// The manager is shared and is never freed by this bridge.
@@ -68,22 +68,22 @@ internal unsafe partial class Module1
     /// </summary>
     [DllImport("bridge_native", EntryPoint = "InitializeNarrowString", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
-    internal static extern void InitializeNarrowString(std.@string* __points_to_param_1, std.string_view arg2);
+    internal static extern void InitializeNarrowString(std.@string* @this, std.string_view source);
 
     [DllImport("bridge_native", EntryPoint = "InitializeWideString", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
-    internal static extern void InitializeWideString(std.wstring* __points_to_param_1, std.wstring_view arg2);
+    internal static extern void InitializeWideString(std.wstring* @this, std.wstring_view source);
 
     /// <summary>
     /// Pairs with __ExceptionPtrCopy; every copied exception_ptr must be destroyed exactly once.
     /// </summary>
     [DllImport("bridge_native", EntryPoint = "__ExceptionPtrDestroy", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
-    internal static extern void __ExceptionPtrDestroy(void* arg1);
+    internal static extern void __ExceptionPtrDestroy(void* _Ptr);
 
     [DllImport("libstdc++.so.6", EntryPoint = "_ZdlPvm", CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
-    internal static extern void delete(void* __points_to_param_1, ulong arg2);
+    internal static extern void delete(void* _Ptr, ulong _Size);
 
     /// <summary>
     /// Deep-copies the message data from the second argument into the first, so each copy must be
@@ -91,14 +91,14 @@ internal unsafe partial class Module1
     /// </summary>
     [DllImport("bridge_native", EntryPoint = "__std_exception_copy", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
-    internal static extern void __std_exception_copy(__std_exception_data* arg1, __std_exception_data* arg2);
+    internal static extern void __std_exception_copy(__std_exception_data* destination, __std_exception_data* source);
 
     /// <summary>
     /// Does not return.
     /// </summary>
     [DllImport("bridge_native", EntryPoint = "ThrowWithMessage", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
-    internal static extern void ThrowWithMessage(sbyte* arg1);
+    internal static extern void ThrowWithMessage(sbyte* message);
 
     [DllImport("bridge_native", EntryPoint = "ThrowDefaultError", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
@@ -106,7 +106,7 @@ internal unsafe partial class Module1
 
     [DllImport("bridge_native", EntryPoint = "__ExceptionPtrCopy", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
-    internal static extern void __ExceptionPtrCopy(void* arg1, void* arg2);
+    internal static extern void __ExceptionPtrCopy(void* destination, void* source);
 
     /// <summary>
     /// Scalar new; allocation failure is reported by throwing, not by returning null.
@@ -120,23 +120,23 @@ internal unsafe partial class Module1
     /// </summary>
     [DllImport("bridge_native", EntryPoint = "_invoke_watson", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
-    internal static extern void _invoke_watson(char* arg1, char* arg2, char* arg3, uint arg4, ulong arg5);
+    internal static extern void _invoke_watson(char* expression, char* function, char* file, uint line, ulong reserved);
 
     [DllImport("bridge_native", EntryPoint = "calloc", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
-    internal static extern void* calloc(ulong arg1, ulong arg2);
+    internal static extern void* calloc(ulong count, ulong size);
 
     [DllImport("libstdc++.so.6", EntryPoint = "_ZdaPvm", CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
-    internal static extern void DeleteArray(void* arg1, ulong arg2);
+    internal static extern void DeleteArray(void* _Ptr, ulong _Size);
 
     [DllImport("libstdc++.so.6", EntryPoint = "_ZdaPv", CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
-    internal static extern void DeleteArray(void* arg1);
+    internal static extern void DeleteArray(void* _Ptr);
 
     [DllImport("bridge_native", EntryPoint = "__std_exception_destroy", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
-    internal static extern void __std_exception_destroy(__std_exception_data* arg1);
+    internal static extern void __std_exception_destroy(__std_exception_data* data);
 
     /// <summary>
     /// Used as an exception filter while unwinding frames, so its result decides whether the
@@ -144,7 +144,7 @@ internal unsafe partial class Module1
     /// </summary>
     [DllImport("bridge_native", EntryPoint = "__FrameUnwindFilter", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
-    internal static extern int __FrameUnwindFilter(_EXCEPTION_POINTERS* arg1);
+    internal static extern int __FrameUnwindFilter(_EXCEPTION_POINTERS* exceptionPointers);
 
     [DllImport("bridge_native", EntryPoint = "__current_exception_context", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
@@ -175,7 +175,7 @@ internal unsafe partial class Module1
 
     [DllImport("bridge_native", EntryPoint = "Sleep", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
-    internal static extern void Sleep(uint arg1);
+    internal static extern void Sleep(uint milliseconds);
 
     [DllImport("bridge_native", EntryPoint = "abort", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]

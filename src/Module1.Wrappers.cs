@@ -74,9 +74,9 @@ internal unsafe partial class Module1
         return @this;
     }
 
-    internal static std.filesystem.path* PathCopy(std.filesystem.path* @this, std.filesystem.path* __unnamed000)
+    internal static std.filesystem.path* PathCopy(std.filesystem.path* @this, std.filesystem.path* _Right)
     {
-        WideStringCopy((std.wstring*)@this, (std.wstring*)__unnamed000);
+        WideStringCopy((std.wstring*)@this, (std.wstring*)_Right);
         return @this;
     }
 
@@ -1176,16 +1176,16 @@ internal unsafe partial class Module1
     }
 
     [SecurityCritical]
-    internal static LanguageSupport* LanguageSupportConstruct(LanguageSupport* __llPtr_)
+    internal static LanguageSupport* LanguageSupportConstruct(LanguageSupport* _support)
     {
-        AllocErrorMessage((gcroot_string*)__llPtr_);
-        return __llPtr_;
+        AllocErrorMessage((gcroot_string*)_support);
+        return _support;
     }
 
     [SecurityCritical]
-    internal static void LanguageSupportDestruct(LanguageSupport* __llPtr_)
+    internal static void LanguageSupportDestruct(LanguageSupport* _support)
     {
-        FreeErrorMessage((gcroot_string*)__llPtr_);
+        FreeErrorMessage((gcroot_string*)_support);
     }
 
     /// <summary>
