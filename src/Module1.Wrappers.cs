@@ -29,7 +29,7 @@ internal unsafe partial class Module1
 
     internal static void DestroyExceptionPtr(std.exception_ptr* @this)
     {
-        Module1.__ExceptionPtrDestroy((void*)@this);
+        __ExceptionPtrDestroy(@this);
     }
 
     internal static void* AllocateBytes(ulong _Bytes)
@@ -147,7 +147,7 @@ internal unsafe partial class Module1
     /// </summary>
     internal static string StringFromWideChars(char* _src, ulong _count)
     {
-        return _count > 0x7fff_ffff ? throw new ArgumentOutOfRangeException("Size of string exceeds INT_MAX.") :
+        return _count > int.MaxValue ? throw new ArgumentOutOfRangeException("Size of string exceeds INT_MAX.") :
             new string(_src, 0, (int)_count);
     }
 
@@ -405,7 +405,7 @@ internal unsafe partial class Module1
 
     internal static long MaxDifference()
     {
-        return 0x7FFF_FFFF_FFFF_FFFF;
+        return long.MaxValue;
     }
 
     internal static std.wstring_val* AddressOfWideStringVal(std.wstring_val* _Val)
@@ -457,7 +457,7 @@ internal unsafe partial class Module1
 
     internal static ulong WideAllocatorMaxSize(std.wchar_allocator* __unnamed000)
     {
-        return 0x7fff_ffff_ffff_ffff;
+        return long.MaxValue;
     }
 
     internal static void NarrowBufferDestruct(std.string_val._Bxty* @this)
@@ -491,7 +491,7 @@ internal unsafe partial class Module1
 
     internal static void AssignWideChar(char* _Left, char* _Right)
     {
-        *(ushort*)_Left = *(ushort*)_Right;
+        *_Left = *_Right;
     }
 
     [SpecialName]
@@ -532,7 +532,7 @@ internal unsafe partial class Module1
         *_Capacity += 1;
         var _Size = *_Capacity;
         // Checked before doubling, because a larger count times 2 would wrap past 64 bits.
-        if (_Size > 0x7FFF_FFFF_FFFF_FFFF)
+        if (_Size > long.MaxValue)
         {
             ThrowBadArrayNewLength();
         }
@@ -547,7 +547,7 @@ internal unsafe partial class Module1
 
     internal static void ConstructWidePointer(char** _Obj, char** _Right)
     {
-        *(nint*)_Obj = *(nint*)_Right;
+        *_Obj = *_Right;
     }
 
     internal static char* UnfancyWide(char* _Ptr)
@@ -586,7 +586,7 @@ internal unsafe partial class Module1
 
     internal static void ConstructNarrowPointer(sbyte** _Obj, sbyte** _Right)
     {
-        *(nint*)_Obj = *(nint*)_Right;
+        *_Obj = *_Right;
     }
 
     internal static std.char_allocator* AddressOfNarrowAllocator(std.char_allocator* _Arg)
@@ -596,12 +596,12 @@ internal unsafe partial class Module1
 
     internal static void AssignWidePointer(char** _Obj, char** _Right)
     {
-        *(nint*)_Obj = *(nint*)_Right;
+        *_Obj = *_Right;
     }
 
     internal static void AssignNarrowPointer(sbyte** _Obj, sbyte** _Right)
     {
-        *(nint*)_Obj = *(nint*)_Right;
+        *_Obj = *_Right;
     }
 
     internal static std.wchar_allocator* WidePairGetFirst(std.wstring_pair* @this)
@@ -650,7 +650,7 @@ internal unsafe partial class Module1
 
     internal static ulong NarrowStringMaxSize(std.@string* __unnamed000)
     {
-        return 0x7fff_ffff_ffff_ffff;
+        return long.MaxValue;
     }
 
     internal static void AssignNarrowChar(sbyte* _Left, sbyte* _Right)
@@ -664,7 +664,7 @@ internal unsafe partial class Module1
     internal static char* AllocateWideForCount(std.wchar_allocator* _Al, ulong* _Count)
     {
         var _Size = *_Count;
-        if (_Size > 0x7FFF_FFFF_FFFF_FFFF)
+        if (_Size > long.MaxValue)
         {
             ThrowBadArrayNewLength();
         }
@@ -716,7 +716,7 @@ internal unsafe partial class Module1
 
     internal static ulong NarrowAllocatorMaxSize(std.char_allocator* __unnamed000)
     {
-        return 0xFFFF_FFFF_FFFF_FFFF;
+        return ulong.MaxValue;
     }
 
     internal static void* Allocate(ulong _Bytes)
@@ -770,7 +770,7 @@ internal unsafe partial class Module1
 
     internal static char* WideAllocatorAllocate(std.wchar_allocator* _Al, ulong _Count)
     {
-        if (_Count > 0x7FFF_FFFF_FFFF_FFFF)
+        if (_Count > long.MaxValue)
         {
             ThrowBadArrayNewLength();
         }
@@ -791,7 +791,7 @@ internal unsafe partial class Module1
     /// </summary>
     internal static ulong WideByteCount(ulong _Count)
     {
-        if (_Count > 0x7FFF_FFFF_FFFF_FFFF)
+        if (_Count > long.MaxValue)
         {
             ThrowBadArrayNewLength();
         }
@@ -861,14 +861,12 @@ internal unsafe partial class Module1
     {
         // Managed code is refused while the native DLL entry reason is 0 or 1, which are process
         // detach and attach, because the loader lock is held then.
-        uint reason = __scrt_native_dllmain_reason;
-        return reason is not (0u or 1u);
+        return __scrt_native_dllmain_reason is not (0u or 1u);
     }
 
     [SecuritySafeCritical]
     internal static int DefaultDomainCookieCallback(void* cookie)
     {
-        GC.KeepAlive(int.MaxValue);
         return 0;
     }
     
@@ -879,11 +877,10 @@ internal unsafe partial class Module1
 #pragma warning disable 420
         // Native start-up is still needed if either branch reports that its initialisation has not
         // yet finished.
-        var result = (HasPerProcessInitializers() && !perProcessInitialized) ||
+        return (HasPerProcessInitializers() && !perProcessInitialized) ||
             (HasNativeInitializers() && !nativeInitialized &&
                 __scrt_current_native_startup_state == __scrt_native_startup_state.uninitialized);
 #pragma warning restore 420
-        return result;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
@@ -1300,7 +1297,7 @@ internal unsafe partial class Module1
         if (lockHandle != null)
         {
             var ptr = new IntPtr(lockHandle);
-            return (ValueType)GCHandle.FromIntPtr(ptr);
+            return GCHandle.FromIntPtr(ptr);
         }
 
         return null;
@@ -1447,9 +1444,8 @@ internal unsafe partial class Module1
     [DebuggerStepThrough]
     internal static int _initatexit_m()
     {
-        const bool enterCriticalSection = true;
         var returnValue = 0;
-        if (InitializeLock() == enterCriticalSection)
+        if (InitializeLock())
         {
             // 256 bytes holds 32 pointer-sized entries, which matches the size of 32 set below.
             // The list starts empty, with end equal to begin.
@@ -1468,8 +1464,7 @@ internal unsafe partial class Module1
     internal static int _initatexit_app_domain()
     {
         // Unlike _initatexit_m, this returns 1 even when the lock could not be set up.
-        bool enterCriticalSection = true;
-        if (InitializeLock() == enterCriticalSection)
+        if (InitializeLock())
         {
             IntPtr ptr = Marshal.AllocHGlobal(256);
             __onexitbegin_app_domain = (delegate*<void>*)EncodePointer(ptr.ToPointer());

@@ -1,6 +1,6 @@
 /* Stand-in for the native side that the bridge calls: the plug-in host's log manager and loggers
  * (GetLogManager, GetLogger) and the C runtime's start and exit work (__security_init_cookie,
- * _cexit). Only what the bridge's jobs call is here. */
+ * _cexit). Only what the bridge calls is here. */
 #include <stdint.h>
 #include <stdio.h>
 #include <stdlib.h>

@@ -71,7 +71,7 @@ public unsafe class StringTests
         var chars = Module1.AllocateWideForCapacity(null, capacity);
         Assert.Equal((2047UL, 0L), (*capacity, (nint)chars % 32));
 
-        *capacity = 0x7FFF_FFFF_FFFF_FFFF;
+        *capacity = long.MaxValue;
         Assert.Throws<OutOfMemoryException>(() => Module1.AllocateWideForCapacity(null, capacity));
         Assert.Throws<ArgumentOutOfRangeException>(() => Module1.StringFromWideChars(chars, 0x8000_0000));
     }
